@@ -1,0 +1,11 @@
+namespace A_Dalrilin_Game
+{
+    enum QUEST_STATUS
+    {
+        NONE,
+        OFFERING,
+        UNDERTAKEN,
+        COMPLETED,
+        CANCELLED
+    }
+}
