@@ -1,0 +1,8 @@
+namespace PhantasmLib
+{
+    public enum EnemyLookATType
+    {
+        PLAYER_SHIP,
+        PLAYER_OBJECT
+    }
+}

@@ -1,0 +1,7 @@
+namespace PhantasmLib
+{
+    public enum EnemyType
+    {
+        NONE
+    }
+}

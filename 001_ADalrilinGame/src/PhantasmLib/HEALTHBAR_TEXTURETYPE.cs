@@ -1,0 +1,8 @@
+namespace PhantasmLib
+{
+    public enum HEALTHBAR_TEXTURETYPE
+    {
+        PLAYER,
+        ENEMY
+    }
+}

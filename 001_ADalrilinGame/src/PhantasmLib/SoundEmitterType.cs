@@ -1,0 +1,11 @@
+namespace PhantasmLib
+{
+    public enum SoundEmitterType
+    {
+        DEFAULT,
+        GENERAL,
+        ambient,
+        other,
+        player
+    }
+}

@@ -1,0 +1,8 @@
+namespace PhantasmLib
+{
+    public enum TileStatus
+    {
+        NONE,
+        MOUSE
+    }
+}
