@@ -1,0 +1,14 @@
+using PhantasmLib;
+using Xunit;
+
+namespace Valmelor.Tests
+{
+    public class TextParserTests
+    {
+        [Fact]
+        public void ReadsIntegersWithSurroundingSpace()
+        {
+            Assert.Equal(42, TextParser.getIntFromString(" 42 "));
+        }
+    }
+}
