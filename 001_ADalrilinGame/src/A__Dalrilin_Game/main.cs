@@ -95,43 +95,43 @@ namespace A_Dalrilin_Game
         }
         protected override void Initialize()
         {
-            string path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+            string path = Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
 
-            path = @path + "\\VALMELOR";
+            path = @path + "/VALMELOR";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
             }
-            path = @path + "\\Content";
+            path = @path + "/Content";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
             }
-            path = @path + "\\Saves";
+            path = @path + "/Saves";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
             }
-            path = @path + "\\Zones";
+            path = @path + "/Zones";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
-                StreamWriter sw = File.CreateText(path + "\\1.txt");
+                StreamWriter sw = File.CreateText(path + "/1.txt");
                 sw.WriteLine(0);//Monsters
                 sw.WriteLine(0);//Enemy Respawn
                 sw.WriteLine(0);//MonsterCursed
                 sw.Close();
-                sw = File.CreateText(path + "\\2.txt");
+                sw = File.CreateText(path + "/2.txt");
                 sw.WriteLine(0);//Monsters
                 sw.WriteLine(0);//Enemy Respawn
                 sw.WriteLine(0);//MonsterCursed
                 sw.Close();
-                sw = File.CreateText(path + "\\3.txt");
+                sw = File.CreateText(path + "/3.txt");
                 sw.WriteLine(0);//Monsters
                 sw.WriteLine(0);//Enemy Respawn
                 sw.WriteLine(0);//MonsterCursed
                 sw.Close();
-                sw = File.CreateText(path + "\\4.txt");
+                sw = File.CreateText(path + "/4.txt");
                 sw.WriteLine(0);//Monsters
                 sw.WriteLine(0);//Enemy Respawn
                 sw.WriteLine(0);//MonsterCursed
@@ -149,7 +149,7 @@ namespace A_Dalrilin_Game
             currentKeyState = oldKeyState = Keyboard.GetState();
             currentMouseState = oldMouseState = Mouse.GetState();
 
-            backgroundThread = new Thread(BackgroundWorkerThread);
+            backgroundThread = null;
             backgroundThreadExit = new ManualResetEvent(false);
             BackGroundThreadStarted = false;
             BackGroundThreadFirstTimeRun = true;
@@ -283,8 +283,8 @@ namespace A_Dalrilin_Game
             World_Map.setCurrentLevelName(LevelName);
             levels.loadModels();
             string terrainName = levels.getName();
-            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            path = path + "\\VALMELOR\\Content\\Saves\\Zones\\" + levelID.ToString() + ".txt";
+            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+            path = path + "/VALMELOR/Content/Saves/Zones/" + levelID.ToString() + ".txt";
             StreamWriter sw = new StreamWriter(path);
             PhantasmLib.EnemyManager.Save(ref sw);
             sw.Close();
@@ -313,8 +313,8 @@ namespace A_Dalrilin_Game
             PlayerShip.ChangeLevel(levelID);
             Spawner.StaticInitialization(levelID);
 
-            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            path = path + "\\VALMELOR\\Content\\Saves\\Zones\\" + levelID.ToString() + ".txt";
+            path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+            path = path + "/VALMELOR/Content/Saves/Zones/" + levelID.ToString() + ".txt";
             StreamReader sr = new StreamReader(path);
             PhantasmLib.EnemyManager.Load(ref sr, 2030);
             sr.Close();
@@ -377,8 +377,8 @@ namespace A_Dalrilin_Game
         }
         private void LevelLoad(int slotID)
         {
-            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            path = path + "\\VALMELOR\\Content\\Saves\\Slot" + slotID.ToString() + ".txt";
+            string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+            path = path + "/VALMELOR/Content/Saves/Slot" + slotID.ToString() + ".txt";
             StreamReader sr = new StreamReader(path);
             sr.ReadLine();
             LevelName = sr.ReadLine();
@@ -457,9 +457,9 @@ namespace A_Dalrilin_Game
         }
         private void initializeLoadScreen()//used by save and load
         {
-            string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            savePath = savePath + "\\VALMELOR\\Content\\Saves";
-            string[] Dir = Directory.GetFiles(savePath, "*.txt");
+            string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+            savePath = savePath + "/VALMELOR/Content/Saves";
+            string[] Dir = Directory.GetFiles(savePath, "Slot*.txt");
             string varName;
             string strVal;
             for (int i = 0; i < 7; ++i)
@@ -471,7 +471,7 @@ namespace A_Dalrilin_Game
             }
             for (int i = 0; i < Dir.Length; ++i)
             {
-                strVal = Dir[i].Replace(savePath + "\\Slot", "");
+                strVal = Dir[i].Replace(savePath + "/Slot", "");
                 strVal = strVal.Replace(".txt", "");
                 varName = "text_Slot" + strVal;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
@@ -483,9 +483,9 @@ namespace A_Dalrilin_Game
 
         private void InitializeSaveScrn()
         {
-            string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-            savePath = savePath + "\\VALMELOR\\Content\\Saves";
-            string[] Dir = Directory.GetFiles(savePath, "*.txt");
+            string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+            savePath = savePath + "/VALMELOR/Content/Saves";
+            string[] Dir = Directory.GetFiles(savePath, "Slot*.txt");
             string varName;
             for (int i = 0; i < 7; ++i)
             {
@@ -494,7 +494,7 @@ namespace A_Dalrilin_Game
             }
             for (int i = 0; i < Dir.Length; ++i)
             {
-                varName = Dir[i].Replace(savePath + "\\Slot", "");
+                varName = Dir[i].Replace(savePath + "/Slot", "");
                 varName = varName.Replace(".txt", "");
                 varName = "text_Slot" + varName;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
@@ -1044,7 +1044,7 @@ namespace A_Dalrilin_Game
                     LevelName = localLevelName;
                     isChangeLevel = true;
                     gameState = PhantasmLib.GameStates.LEVEL_LOAD;
-                    backgroundThread = new Thread(BackgroundWorkerThread);
+                    backgroundThread = null;
                     backgroundThreadExit = new ManualResetEvent(false);
                     BackGroundThreadStarted = false;
                 }
@@ -1078,7 +1078,7 @@ namespace A_Dalrilin_Game
                 LevelName = localLevelName;
                 isChangeLevel = true;
                 gameState = PhantasmLib.GameStates.LEVEL_LOAD;
-                backgroundThread = new Thread(BackgroundWorkerThread);
+                backgroundThread = null;
                 backgroundThreadExit = new ManualResetEvent(false);
                 BackGroundThreadStarted = false;
             }
@@ -1100,8 +1100,8 @@ namespace A_Dalrilin_Game
             int saveSlotID = PhantasmLib.Menu_Manager.getIntVar2();
             if (saveSlotID != -1)
             {
-                string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                path = path + "\\VALMELOR\\Content\\Saves\\Slot" + saveSlotID.ToString() + ".txt";
+                string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
+                path = path + "/VALMELOR/Content/Saves/Slot" + saveSlotID.ToString() + ".txt";
                 StreamWriter sw = new StreamWriter(path);
                 sw.WriteLine(DateTime.Now.Date.Date);
                 sw.WriteLine(LevelName);
@@ -1323,12 +1323,13 @@ namespace A_Dalrilin_Game
 
             int screenshotNo = 0;
 
-            string file = ".\\Content\\ScreenShot\\" + screenshotNo.ToString() + ".jpg";
+            Directory.CreateDirectory("./Content/ScreenShot");
+            string file = "./Content/ScreenShot/" + screenshotNo.ToString() + ".jpg";
 
             while (File.Exists(file))
             {
                 screenshotNo++;
-                file = ".\\Content\\ScreenShot\\" + screenshotNo.ToString() + ".jpg";
+                file = "./Content/ScreenShot/" + screenshotNo.ToString() + ".jpg";
             }
 
             Stream stream = new FileStream(file, FileMode.Create);

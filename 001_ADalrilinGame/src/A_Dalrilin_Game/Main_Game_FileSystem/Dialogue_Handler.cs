@@ -90,7 +90,7 @@ namespace A_Dalrilin_Game
         public static void StaticIntialization(string FileName)
         {
             fileName = FileName;
-            StreamReader reader = new StreamReader(@".\Content\HUD\Dialogues\" + FileName + ".txt");
+            StreamReader reader = new StreamReader((@".\Content\HUD\Dialogues\" + FileName + ".txt").Replace('\\', '/'));
             FileName = FileName.Replace(@"\Quest\", "");
             NarrationScroll = Asset_Handler.getTextureFromFilePath(@".\Content\HUD\Dialogues\scroll.xnb");
             NarrationPos = new Vector2(450, 116);

@@ -32,8 +32,8 @@ namespace A_Dalrilin_Game
 
         private static void ReInit()
         {
-            string DIR = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\PGS\\Content\\Saves";
-            string[] filePaths = Directory.GetFiles(DIR, "*.txt");
+            string DIR = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + "/VALMELOR/Content/Saves";
+            string[] filePaths = Directory.GetFiles(DIR, "Slot*.txt");
 
             string buttonID;
             string Text;
@@ -48,7 +48,7 @@ namespace A_Dalrilin_Game
 
             for (int i = 0; i < filePaths.Length; i++)
             {
-                buttonID = filePaths[i].Replace(DIR + "\\Slot","");
+                buttonID = filePaths[i].Replace(DIR + "/Slot","");
                 buttonID = buttonID.Replace(".txt","");
 
                 buttonID = "text_Slot" + buttonID;
