@@ -320,7 +320,7 @@ namespace A_Dalrilin_Game
             sr.Close();
             sr.Dispose();
 
-            string scriptPath = ".\\content\\Levels" + levels.getScriptRootPath();
+            string scriptPath = "./Content/Levels" + levels.getScriptRootPath();
             Ports.Initialize(scriptPath + "\\Port Tiles.txt", (short)levels.currentLevel);
             PhantasmLib.Curve_Manager.Initialize(scriptPath + "\\Curves.txt");
             NPC_Handler.Initialize(GraphicsDevice);
@@ -354,7 +354,7 @@ namespace A_Dalrilin_Game
             CurrentLoading = "Initializing Player";
             PlayerShip.LevelInit();
             CurrentLoading = "Initializing Ports and Curves";
-            string scriptPath = ".\\content\\Levels" + levels.getScriptRootPath();
+            string scriptPath = "./Content/Levels" + levels.getScriptRootPath();
             Ports.Initialize(scriptPath + "\\Port Tiles.txt", (short)levels.currentLevel);
             PhantasmLib.Curve_Manager.Initialize(scriptPath + "\\Curves.txt");
             CurrentLoading = "Initializing NPC";
@@ -419,7 +419,7 @@ namespace A_Dalrilin_Game
             sr.Close();
             sr.Dispose();
 
-            string scriptPath = ".\\content\\Levels" + levels.getScriptRootPath();
+            string scriptPath = "./Content/Levels" + levels.getScriptRootPath();
             Ports.Initialize(scriptPath + "\\Port Tiles.txt", (short)levels.currentLevel);
             PhantasmLib.Curve_Manager.Initialize(scriptPath + "\\Curves.txt");
             NPC_Handler.Initialize(GraphicsDevice);

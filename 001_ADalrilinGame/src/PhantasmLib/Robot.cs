@@ -6,68 +6,511 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
+    /// <summary>
+    /// A ship on the Grid: sails a path tile to tile, turns, plays its named animations ("idle" and "move" loop,
+    /// "attack*" play once and end), fires its projectile at a target and keeps its health.
+    /// Forward is -Z turned by the root rotation.
+    /// </summary>
     public class Robot
     {
+        const float AttackDuration = 1f;
+        const float TurnSpeed = 2.5f;
+        const float ProjectileSpeed = 40f;
+        const int NearbyTiles = 4;
+        static readonly Vector3 NoImpact = new Vector3(100000f, -100000f, 100000f);
+
+        static GraphicsDevice device;
+        static BasicEffect effect;
+        static Texture2D healthBarTexture;
+        static Texture2D healthBarEnemyTexture;
+        static Texture2D dotTexture;
+        static Matrix VIEW = Matrix.Identity;
+        static Matrix PROJECTION = Matrix.Identity;
+        static float elapsed = 1f / 60f;
+        static int frame;
+
+        class Projectile
+        {
+            public int type;
+            public Vector3 position;
+            public Vector3 target;
+        }
+
         public int externProjectileIndex;
+        Robot_Handler.Definition definition;
+        EnemyLookATType lookAtType;
         int tile;
+        int occupiedTile = -1;
+        int occupiedGeneration = -1;
         int destinationTile = -1;
+        List<int> path = new List<int>();
+        int lastMoveFrame = -1;
         Vector3 position;
         float rotY;
-        float health = 100;
-        float currentHealth = 100;
+        float health;
+        float currentHealth;
+        float additionSpeed;
+        float additionSpeedUpgrade;
         string aiStatus = "idle";
+        string animation = "idle";
+        float animationTime;
+        bool shotPending;
+        List<Projectile> projectiles = new List<Projectile>();
+        List<Projectile> impacts = new List<Projectile>();
+        HEALTHBAR_TEXTURETYPE healthBarType = HEALTHBAR_TEXTURETYPE.PLAYER;
 
-        public static void staticInit(GraphicsDevice device, ContentManager content, ref Matrix projection, bool debug)
+        public static void staticInit(GraphicsDevice graphicsDevice, ContentManager content, ref Matrix projection, bool debug)
         {
+            device = graphicsDevice;
+            effect = new BasicEffect(device);
+            PROJECTION = projection;
+            healthBarTexture = content.Load<Texture2D>("HUD/healthbar");
+            healthBarEnemyTexture = content.Load<Texture2D>("HUD/healthbar_enemy");
+            dotTexture = content.Load<Texture2D>("HUD/dot");
         }
+
         public static void staticUpdate(float elapsedSeconds, Matrix view)
         {
+            elapsed = elapsedSeconds;
+            VIEW = view;
+            frame++;
         }
+
         public static void setProjection(ref Matrix projection)
         {
+            PROJECTION = projection;
         }
-        public Robot(int definition, int startTile, object parent, EnemyLookATType lookAtType, int worldID, int playerTile)
+
+        public Robot(int definitionIndex, int startTile, object parent, EnemyLookATType lookAtType, int worldID, int playerTile)
         {
-            tile = startTile;
-            position = Grid.getTilePosition(startTile);
+            definition = Robot_Handler.getDefinition(definitionIndex);
+            this.lookAtType = lookAtType;
+            health = currentHealth = definition.maxHealth;
+            externProjectileIndex = Asset_Handler.getProjectileArrayIndex(definition.projectile);
+            setTile(startTile);
+            if (playerTile != startTile)
+            {
+                rotY = heading(Grid.getTilePosition(playerTile) - position, rotY);
+            }
         }
+
         public int getTile() { return tile; }
-        public void setTile(int newTile) { tile = newTile; position = Grid.getTilePosition(newTile); }
+
+        public void setTile(int newTile)
+        {
+            tile = newTile;
+            position = Grid.getTilePosition(newTile);
+            path.Clear();
+            destinationTile = -1;
+            occupy(currentHealth > 0 ? newTile : -1);
+        }
+
+        /// <summary>Takes the robot off the Grid's occupied tiles (getBlockIDs), e.g. when its manager drops it.</summary>
+        internal void leaveGrid()
+        {
+            occupy(-1);
+        }
+
+        void occupy(int newTile)
+        {
+            if (occupiedGeneration == Grid.generation)
+            {
+                Grid.setOccupied(occupiedTile, -1);
+            }
+            occupiedTile = newTile;
+            occupiedGeneration = Grid.generation;
+            Grid.setOccupied(newTile, 1);
+        }
+
         public Vector3 getPosition() { return position; }
         public Vector3 getForward() { return Vector3.Transform(Vector3.Forward, Matrix.CreateRotationY(rotY)); }
-        public Matrix getWorldMatrix() { return Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position); }
-        public BoundingBox getGlobalBoundingBox() { return new BoundingBox(position - new Vector3(1), position + new Vector3(1)); }
         public float getRootRotY() { return rotY; }
+
+        public Matrix getWorldMatrix()
+        {
+            float t = animationTime;
+            float roll = 0.03f * (float)Math.Sin(t * 1.5f);
+            float pitch = 0;
+            if (animation == "move")
+            {
+                pitch = 0.04f * (float)Math.Sin(t * 3f);
+            }
+            else if (animation.StartsWith("attack"))
+            {
+                float kick = 0.12f * (float)Math.Sin(Math.Min(t / AttackDuration, 1f) * MathHelper.Pi);
+                roll += animation.StartsWith("attackl") ? kick : animation.StartsWith("attackr") ? -kick : 0;
+                pitch += animation.StartsWith("attackf") ? kick : 0;
+            }
+            float bob = 0.1f * (float)Math.Sin(t * 2f);
+            return Matrix.CreateRotationZ(roll) * Matrix.CreateRotationX(pitch) * Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position + new Vector3(0, bob, 0));
+        }
+
+        public BoundingBox getGlobalBoundingBox()
+        {
+            float radius = 2f;
+            if (definition.model != null)
+            {
+                radius = 0;
+                foreach (ModelMesh mesh in definition.model.Meshes)
+                {
+                    radius = Math.Max(radius, mesh.BoundingSphere.Center.Length() + mesh.BoundingSphere.Radius);
+                }
+            }
+            return new BoundingBox(position - new Vector3(radius), position + new Vector3(radius));
+        }
+
+        // Health: getHealth is the maximum; setHealth adds to it
         public float getHealth() { return health; }
-        public void setHealth(float amount) { health += amount; }
+
+        public void setHealth(float amount)
+        {
+            health += amount;
+            currentHealth = Math.Min(currentHealth, health);
+        }
+
         public float getCurrentHealth() { return currentHealth; }
-        public void setCurrentHealth(float value) { currentHealth = MathHelper.Clamp(value, 0, health); }
-        public void setHealth_increment(float amount) { currentHealth = MathHelper.Clamp(currentHealth + amount, 0, health); }
-        public bool player_Update(bool update, Vector3 target) { return true; }
-        public void Update(bool update, Vector3 target, int playerTile) { }
-        public bool moveAI(bool update) { return true; }
-        public bool moveAI() { return moveAI(true); }
-        public void SetDestinationTile(int destination) { destinationTile = destination; }
-        public void calculatePath() { }
+
+        public void setCurrentHealth(float value)
+        {
+            currentHealth = MathHelper.Clamp(value, 0, health);
+            if (currentHealth <= 0)
+            {
+                occupy(-1);
+            }
+        }
+
+        public void setHealth_increment(float amount)
+        {
+            setCurrentHealth(currentHealth + amount);
+        }
+
+        /// <summary>Player-side update: animation, movement and projectiles; true while a finished attack animation is current.</summary>
+        public bool player_Update(bool update, Vector3 target)
+        {
+            if (!update)
+            {
+                return false;
+            }
+            stepMovement();
+            stepAnimationAndProjectiles(target);
+            return animation.StartsWith("attack") && animationTime >= AttackDuration;
+        }
+
+        /// <summary>Enemy-style update (the chasing AI is EnemyManager's): animation and projectiles.</summary>
+        public void Update(bool update, Vector3 target, int playerTile)
+        {
+            if (update)
+            {
+                stepAnimationAndProjectiles(target);
+            }
+        }
+
+        void stepAnimationAndProjectiles(Vector3 target)
+        {
+            animationTime += elapsed;
+            impacts.Clear();
+            if (shotPending)
+            {
+                shotPending = false;
+                Projectile shot = new Projectile();
+                shot.type = externProjectileIndex;
+                shot.position = position + new Vector3(0, 1, 0);
+                shot.target = target;
+                projectiles.Add(shot);
+            }
+            for (int i = projectiles.Count - 1; i >= 0; i--)
+            {
+                Projectile shot = projectiles[i];
+                Vector3 toTarget = shot.target - shot.position;
+                float step = ProjectileSpeed * elapsed;
+                if (toTarget.Length() <= step)
+                {
+                    shot.position = shot.target;
+                    impacts.Add(shot);
+                    projectiles.RemoveAt(i);
+                }
+                else
+                {
+                    shot.position += Vector3.Normalize(toTarget) * step;
+                }
+            }
+        }
+
+        /// <summary>Sails one frame's step along the path (once a frame); true when there is nothing left to sail.</summary>
+        public bool moveAI(bool update)
+        {
+            if (update)
+            {
+                stepMovement();
+            }
+            return destinationTile == -1;
+        }
+
+        public bool moveAI()
+        {
+            return moveAI(true);
+        }
+
+        void stepMovement()
+        {
+            if (lastMoveFrame == frame || path.Count == 0)
+            {
+                return;
+            }
+            lastMoveFrame = frame;
+            Vector3 next = Grid.getTilePosition(path[0]);
+            Vector3 toNext = next - position;
+            toNext.Y = 0;
+            float step = definition.speed * (1 + additionSpeed + additionSpeedUpgrade) * elapsed;
+            turnTowards(toNext);
+            if (toNext.Length() <= step)
+            {
+                position = next;
+                path.RemoveAt(0);
+                if (path.Count == 0)
+                {
+                    destinationTile = -1;
+                }
+            }
+            else
+            {
+                position += Vector3.Normalize(toNext) * step;
+            }
+            int onTile = Grid.TilePointCollision(position);
+            if (onTile != -1 && onTile != tile)
+            {
+                tile = onTile;
+                occupy(currentHealth > 0 ? onTile : -1);
+            }
+        }
+
+        public void SetDestinationTile(int destination)
+        {
+            destinationTile = destination;
+        }
+
+        public void calculatePath()
+        {
+            List<int> found = PathFinder.FindPath(tile, destinationTile);
+            path = found ?? new List<int>();
+            if (found == null)
+            {
+                destinationTile = -1;
+            }
+        }
+
         public int getDestinationTile() { return destinationTile; }
-        public bool lookAT(Vector3 target) { return true; }
-        public void startAnimation(string name, Vector3 target) { }
-        public void restartAnimation() { }
-        public void setAIStatus(string status) { aiStatus = status; }
+
+        /// <summary>Turns towards the target; true once facing it (or standing on it).</summary>
+        public bool lookAT(Vector3 target)
+        {
+            Vector3 direction = target - position;
+            direction.Y = 0;
+            if (direction.LengthSquared() < 0.0001f)
+            {
+                return true;
+            }
+            turnTowards(direction);
+            return Math.Abs(MathHelper.WrapAngle(heading(direction, rotY) - rotY)) < 0.05f;
+        }
+
+        static float heading(Vector3 direction, float fallback)
+        {
+            if (direction.X == 0 && direction.Z == 0)
+            {
+                return fallback;
+            }
+            return (float)Math.Atan2(-direction.X, -direction.Z);
+        }
+
+        void turnTowards(Vector3 direction)
+        {
+            float difference = MathHelper.WrapAngle(heading(direction, rotY) - rotY);
+            float turn = TurnSpeed * elapsed;
+            rotY = MathHelper.WrapAngle(rotY + MathHelper.Clamp(difference, -turn, turn));
+        }
+
+        /// <summary>Starts the named animation unless it is already the current one.</summary>
+        public void startAnimation(string name, Vector3 target)
+        {
+            if (name != animation)
+            {
+                animation = name;
+                animationTime = 0;
+                shotPending = name.StartsWith("attack");
+            }
+        }
+
+        public void restartAnimation()
+        {
+            animationTime = 0;
+            shotPending = animation.StartsWith("attack");
+        }
+
+        public void setAIStatus(string status)
+        {
+            aiStatus = status;
+            startAnimation(status, position);
+        }
+
         public string getAIStatus() { return aiStatus; }
-        public bool hasProjectiles() { return false; }
-        public float CollisionDetection(BoundingBox box) { return 0; }
-        public Vector3 CheckProjectileCollided(int projectileIndex) { return new Vector3(float.MaxValue); }
-        public void setAdditionSpeed(float speed) { }
-        public void setAdditionSpeed_Upgrade(float speed) { }
-        public bool getAddiTionalSpeed_upgradeSet() { return false; }
-        public void setUseAltHealthBarTexture(HEALTHBAR_TEXTURETYPE type) { }
-        public void reSpawn(int playerTile) { }
-        public void Draw(string technique) { }
-        public void DrawHealthBar() { }
-        public void drawDecals() { }
+
+        // Projectiles
+        public bool hasProjectiles() { return projectiles.Count > 0; }
+
+        /// <summary>Damage of a flying projectile inside the box (consumed), 0 when none hits.</summary>
+        public float CollisionDetection(BoundingBox box)
+        {
+            for (int i = 0; i < projectiles.Count; i++)
+            {
+                if (box.Contains(projectiles[i].position) != ContainmentType.Disjoint)
+                {
+                    impacts.Add(projectiles[i]);
+                    projectiles.RemoveAt(i);
+                    return definition.damage;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>Where a projectile of the given kind struck this frame; far away when none did.</summary>
+        public Vector3 CheckProjectileCollided(int projectileIndex)
+        {
+            foreach (Projectile impact in impacts)
+            {
+                if (impact.type == projectileIndex)
+                {
+                    return impact.position;
+                }
+            }
+            return NoImpact;
+        }
+
+        // Speed and misc
+        public void setAdditionSpeed(float speed) { additionSpeed = speed; }
+        public void setAdditionSpeed_Upgrade(float speed) { additionSpeedUpgrade = speed; }
+        public bool getAddiTionalSpeed_upgradeSet() { return additionSpeedUpgrade > 0; }
+        public void setUseAltHealthBarTexture(HEALTHBAR_TEXTURETYPE type) { healthBarType = type; }
+
+        public void reSpawn(int playerTile)
+        {
+            setTile(Grid.getRandomNonCollidingTile(playerTile - NearbyTiles, playerTile + NearbyTiles));
+        }
+
+        // Drawing
+        public void Draw(string technique)
+        {
+            if (device == null || definition.model == null)
+            {
+                return;
+            }
+            device.BlendState = BlendState.Opaque;
+            device.DepthStencilState = DepthStencilState.Default;
+            device.RasterizerState = RasterizerState.CullCounterClockwise;
+            Matrix[] bones = new Matrix[definition.model.Bones.Count];
+            definition.model.CopyAbsoluteBoneTransformsTo(bones);
+            Matrix world = getWorldMatrix();
+            foreach (ModelMesh mesh in definition.model.Meshes)
+            {
+                foreach (BasicEffect meshEffect in mesh.Effects)
+                {
+                    meshEffect.World = bones[mesh.ParentBone.Index] * world;
+                    meshEffect.View = VIEW;
+                    meshEffect.Projection = PROJECTION;
+                    meshEffect.TextureEnabled = definition.texture != null;
+                    meshEffect.Texture = definition.texture;
+                    meshEffect.LightingEnabled = true;
+                    meshEffect.AmbientLightColor = Graphics_Settings.Ambient;
+                    meshEffect.DirectionalLight0.Enabled = true;
+                    meshEffect.DirectionalLight0.Direction = Graphics_Settings.LightDir;
+                    meshEffect.DirectionalLight0.DiffuseColor = Graphics_Settings.LightColor;
+                }
+                mesh.Draw();
+            }
+        }
+
+        public void DrawHealthBar()
+        {
+            if (device == null)
+            {
+                return;
+            }
+            Texture2D texture = healthBarType == HEALTHBAR_TEXTURETYPE.ENEMY ? healthBarEnemyTexture : healthBarTexture;
+            Vector3 above = position + new Vector3(0, getGlobalBoundingBox().Max.Y - position.Y + 1, 0);
+            float fill = health > 0 ? currentHealth / health : 0;
+            drawBillboard(texture, above, 4, 0.4f, 1, new Color(40, 40, 40, 160));
+            drawBillboard(texture, above, 4, 0.4f, fill, Color.White);
+            device.DepthStencilState = DepthStencilState.Default;
+            device.BlendState = BlendState.Opaque;
+        }
+
+        /// <summary>Dots on the tiles still to sail.</summary>
+        public void DrawPath()
+        {
+            if (device == null)
+            {
+                return;
+            }
+            foreach (int step in path)
+            {
+                Grid.DrawFlatQuad(device, effect, dotTexture, Grid.getTilePosition(step), Grid.getTileSize() * 0.25f, Color.White, VIEW, PROJECTION);
+            }
+        }
+
+        /// <summary>The player ship's ground marks: the hovered tile and its path.</summary>
+        public void drawDecals()
+        {
+            if (lookAtType == EnemyLookATType.PLAYER_SHIP)
+            {
+                Grid.DrawSelection(VIEW, PROJECTION);
+                DrawPath();
+            }
+        }
+
         public void drawParticles() { }
-        public void drawProjectiles() { }
-        public void DrawPath() { }
+
+        public void drawProjectiles()
+        {
+            if (device == null)
+            {
+                return;
+            }
+            foreach (Projectile shot in projectiles)
+            {
+                drawBillboard(dotTexture, shot.position, 0.5f, 0.5f, 1, Color.Black);
+            }
+        }
+
+        /// <summary>A camera-facing quad centred on centre, filled from its left edge to the given fraction.</summary>
+        static void drawBillboard(Texture2D texture, Vector3 centre, float width, float height, float fill, Color color)
+        {
+            Matrix camera = Matrix.Invert(VIEW);
+            Vector3 left = centre - camera.Right * (width / 2);
+            Vector3 right = left + camera.Right * (width * MathHelper.Clamp(fill, 0, 1));
+            Vector3 up = camera.Up * (height / 2);
+            VertexPositionTexture[] quad =
+            {
+                new VertexPositionTexture(left + up, new Vector2(0, 0)),
+                new VertexPositionTexture(right + up, new Vector2(fill, 0)),
+                new VertexPositionTexture(left - up, new Vector2(0, 1)),
+                new VertexPositionTexture(right - up, new Vector2(fill, 1))
+            };
+            effect.World = Matrix.Identity;
+            effect.View = VIEW;
+            effect.Projection = PROJECTION;
+            effect.LightingEnabled = false;
+            effect.VertexColorEnabled = false;
+            effect.TextureEnabled = true;
+            effect.Texture = texture;
+            effect.DiffuseColor = color.ToVector3();
+            effect.Alpha = color.A / 255f;
+            device.BlendState = BlendState.AlphaBlend;
+            device.DepthStencilState = DepthStencilState.DepthRead;
+            device.RasterizerState = RasterizerState.CullNone;
+            effect.CurrentTechnique.Passes[0].Apply();
+            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);
+            effect.DiffuseColor = Vector3.One;
+            effect.Alpha = 1;
+        }
     }
 }

@@ -1,15 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
+    /// <summary>
+    /// Ship definitions from Content/Robots/Robots.txt, one a line:
+    /// "name modelID maxHP speed projectile damage" ('#' starts a comment line).
+    /// Models are Robots/Models/&lt;name&gt; with the texture Robots/Textures/&lt;name&gt;_d, loaded on first use.
+    /// </summary>
     public static class Robot_Handler
     {
-        public static void staticInit(ContentManager content)
+        internal class Definition
         {
+            public string name;
+            public int modelID;
+            public float maxHealth = 100;
+            public float speed = 10;
+            public string projectile = "cannon_1";
+            public float damage = 10;
+            public Model model;
+            public Texture2D texture;
         }
+
+        internal static ContentManager content;
+        static List<Definition> definitions = new List<Definition>();
+
+        public static void staticInit(ContentManager contentManager)
+        {
+            content = contentManager;
+            LoadLines(File.ReadAllLines(Path.Combine("Content", "Robots", "Robots.txt")));
+        }
+
+        internal static void LoadLines(string[] lines)
+        {
+            definitions.Clear();
+            foreach (string line in lines)
+            {
+                string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length < 6 || parts[0].StartsWith("#"))
+                {
+                    continue;
+                }
+                Definition definition = new Definition();
+                definition.name = parts[0];
+                definition.modelID = int.Parse(parts[1], CultureInfo.InvariantCulture);
+                definition.maxHealth = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                definition.speed = float.Parse(parts[3], CultureInfo.InvariantCulture);
+                definition.projectile = parts[4];
+                definition.damage = float.Parse(parts[5], CultureInfo.InvariantCulture);
+                definitions.Add(definition);
+            }
+        }
+
+        /// <summary>Index of the named definition, its model loaded; -1 when unknown.</summary>
         public static int LoadLevelRobot(string name)
         {
-            return 0;
+            int index = definitions.FindIndex(d => d.name == name);
+            if (index != -1 && content != null && definitions[index].model == null)
+            {
+                definitions[index].model = content.Load<Model>("Robots/Models/" + name);
+                definitions[index].texture = content.Load<Texture2D>("Robots/Textures/" + name + "_d");
+            }
+            return index;
+        }
+
+        /// <summary>The definition at index; defaults when the index is unknown.</summary>
+        internal static Definition getDefinition(int index)
+        {
+            if (index < 0 || index >= definitions.Count)
+            {
+                return new Definition();
+            }
+            return definitions[index];
         }
     }
 }

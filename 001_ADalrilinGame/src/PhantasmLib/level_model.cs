@@ -3,10 +3,31 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
+    /// <summary>
+    /// The level's shared drawing state (device, view, projection, time) that Levels_Manager draws with.
+    /// </summary>
     public static class level_model
     {
-        public static void staticInit(GraphicsDevice device, ref Matrix projection) { }
-        public static void update(Matrix view, float totalSeconds) { }
-        public static void setProjection(ref Matrix projection) { }
+        internal static GraphicsDevice device;
+        internal static Matrix VIEW = Matrix.Identity;
+        internal static Matrix PROJECTION = Matrix.Identity;
+        internal static float time;
+
+        public static void staticInit(GraphicsDevice graphicsDevice, ref Matrix projection)
+        {
+            device = graphicsDevice;
+            PROJECTION = projection;
+        }
+
+        public static void update(Matrix view, float totalSeconds)
+        {
+            VIEW = view;
+            time = totalSeconds;
+        }
+
+        public static void setProjection(ref Matrix projection)
+        {
+            PROJECTION = projection;
+        }
     }
 }

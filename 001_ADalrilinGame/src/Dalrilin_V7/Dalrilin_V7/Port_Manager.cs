@@ -29,7 +29,7 @@ namespace A_Dalrilin_Game
 
         public static void Initialize(string fileName, short levelID)
         {
-            StreamReader reader = File.OpenText(fileName);
+            StreamReader reader = File.OpenText(fileName.Replace('\\', '/'));
             int numOfDocks = int.Parse(reader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
             DockLookAtPoints1 = ushort.Parse(reader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
             DockPoints1 = ushort.Parse(reader.ReadLine(), System.Globalization.CultureInfo.InvariantCulture);
