@@ -1830,7 +1830,7 @@ namespace A_Dalrilin_Game
                                 }
                                 else if (XP < 520)
                                 {
-                                    menu.disableButton(2, 5);
+                                    menu.disableButton(2, 7);
                                     menu.disableButton(2, 6);
                                 }
                                 else if (XP < 600)

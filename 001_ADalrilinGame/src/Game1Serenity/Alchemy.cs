@@ -294,9 +294,9 @@ namespace A_Dalrilin_Game
             blackOverlay = Asset_Handler.getTextureFromFilePath(".\\HUD\\black.xnb");
         }
 
-        public static ushort BuyItem(MAGIC item, int number)
+        public static int BuyItem(MAGIC item, int number)
         {
-            ushort temp = 0;
+            int temp = 0;
             int price = getPrice(item);
 
             switch (item)

@@ -55,7 +55,7 @@ namespace A_Dalrilin_Game
 
         public static bool SlotsUpgraded()
         {
-            if (NUMBER_OF_SLOTS == 500) return true;
+            if (NUMBER_OF_SLOTS >= 500) return true;
             return false;
         }
 
@@ -149,9 +149,9 @@ namespace A_Dalrilin_Game
         /// <returns>
         /// The result code of the purchase.
         /// </returns>
-        public static ushort BuyItem(TRADE_ITEM item, int number, int price)
+        public static int BuyItem(TRADE_ITEM item, int number, int price)
         {
-            ushort check = 0;
+            int check = 0;
 
             switch (item)
             {

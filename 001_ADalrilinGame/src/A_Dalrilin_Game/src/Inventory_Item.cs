@@ -28,7 +28,7 @@ namespace A_Dalrilin_Game
         }
 
         //returns the total cost of the purchased items
-        public ushort BuyItems(int number, int price, int NUMBER_OF_SLOTS)
+        public int BuyItems(int number, int price, int NUMBER_OF_SLOTS)
         {
             //make sure you don't go over the remaining available space
             if (count < NUMBER_OF_SLOTS)
@@ -49,7 +49,7 @@ namespace A_Dalrilin_Game
                     AveragePrice = price;
                 }
 
-                return (ushort)(number * price);
+                return number * price;
             }            
             return 0;
         }

@@ -173,9 +173,9 @@ namespace A_Dalrilin_Game
         /// <param name="item">cannon</param>
         /// <param name="number">number of cannons to buy</param>
         /// <returns>number of cannons bought</returns>
-        public static UInt16 BuyItem(CANNON item, int number)
+        public static int BuyItem(CANNON item, int number)
         {
-            UInt16 temp = 0;
+            int temp = 0;
 
             //get price of the weapon
             int price = getPrice(item);
