@@ -30,7 +30,7 @@ namespace PhantasmLib
         static Matrix transform = Matrix.Identity;
         static SpriteBatch spriteBatch;
         static SpriteFont font;
-        static Texture2D backgroundTexture, buttonTexture;
+        static Texture2D backgroundTexture, buttonTexture, pixel;
         static readonly string[] resolutions = { "800x600", "1024x576", "1024x768", "1280x720", "1366x768", "1600x900", "1920x1080" };
 
         class Element
@@ -65,6 +65,8 @@ namespace PhantasmLib
         {
             transform = transform2D;
             spriteBatch = new SpriteBatch(device);
+            pixel = new Texture2D(device, 1, 1);
+            pixel.SetData(new Color[] { Color.White });
             font = content.Load<SpriteFont>("Font/menu");
             backgroundTexture = content.Load<Texture2D>("Menu/Textures/background");
             buttonTexture = content.Load<Texture2D>("Menu/Textures/button");
@@ -336,7 +338,7 @@ namespace PhantasmLib
             DrawMenu(menu0, overlay == null);
             if (overlay != null)
             {
-                spriteBatch.Draw(backgroundTexture, new Rectangle(0, 0, Graphics_Settings.DefaultscreenWidth, Graphics_Settings.DefaultscreenHeight), Color.Black * 0.5f);
+                spriteBatch.Draw(pixel, new Rectangle(0, 0, Graphics_Settings.DefaultscreenWidth, Graphics_Settings.DefaultscreenHeight), Color.Black * 0.5f);
                 DrawMenu(overlay, true);
             }
             spriteBatch.End();
@@ -348,7 +350,14 @@ namespace PhantasmLib
 
         void DrawMenu(Menu menu, bool active)
         {
-            spriteBatch.Draw(backgroundTexture, menu.Background, menu.Light ? new Color(225, 210, 170) : new Color(20, 35, 60, 235));
+            if (menu.Light)
+            {
+                spriteBatch.Draw(pixel, menu.Background, new Color(225, 210, 170));
+            }
+            else
+            {
+                spriteBatch.Draw(backgroundTexture, menu.Background, Color.White);
+            }
             DrawText(menu.Title, new Rectangle(menu.Background.X, menu.Background.Y + 8, menu.Background.Width, 36), menu.Light ? Color.Black : Color.Gold, true);
             foreach (Element t in menu.Texts)
             {
@@ -360,9 +369,13 @@ namespace PhantasmLib
                 {
                     continue;
                 }
-                bool hover = active && !b.Disabled && b.Rect.Contains(mousePosition);
-                Color color = b.Disabled ? new Color(70, 70, 70) : hover ? new Color(110, 160, 220) : new Color(50, 85, 135);
-                spriteBatch.Draw(buttonTexture, b.Rect, color);
+                if (active && !b.Disabled && b.Rect.Contains(mousePosition))
+                {
+                    Rectangle frame = b.Rect;
+                    frame.Inflate(3, 3);
+                    spriteBatch.Draw(pixel, frame, Color.Gold);
+                }
+                spriteBatch.Draw(buttonTexture, b.Rect, b.Disabled ? Color.DimGray : Color.White);
                 DrawText(b.Text, b.Rect, b.Disabled ? Color.Gray : Color.White, true);
             }
         }
@@ -373,15 +386,6 @@ namespace PhantasmLib
             {
                 return;
             }
-            char[] chars = text.ToCharArray();
-            for (int i = 0; i < chars.Length; i++)
-            {
-                if (!font.Characters.Contains(chars[i]))
-                {
-                    chars[i] = '?';
-                }
-            }
-            text = new string(chars);
             Vector2 size = font.MeasureString(text);
             float scale = Math.Min(1f, Math.Min(rect.Width / size.X, rect.Height / size.Y));
             Vector2 position = new Vector2(centre ? rect.Center.X - size.X * scale / 2 : rect.X, rect.Center.Y - size.Y * scale / 2);
