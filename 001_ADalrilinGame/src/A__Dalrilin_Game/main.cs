@@ -84,7 +84,7 @@ namespace A_Dalrilin_Game
             Content.RootDirectory = "Content";
             try
             {
-                graphics.PreferMultiSampling = true;
+                graphics.PreferMultiSampling = false;
                 graphics.ApplyChanges();
             }
             catch
@@ -159,11 +159,6 @@ namespace A_Dalrilin_Game
         }
         private void GraphicsDevice_DeviceReset(object sender, EventArgs e)
         {
-            for (int i = 0; i < 4; ++i)
-            {
-                this.GraphicsDevice.VertexSamplerStates[i] = SamplerState.PointClamp;
-            }
-
             for (int i = 0; i < 16; ++i)
             {
                 this.GraphicsDevice.SamplerStates[i] = SamplerState.PointClamp;
