@@ -25,7 +25,7 @@ namespace TerrainPipline
     /// 
     /// For Multipass Terrain - V1 Release
     /// </summary>
-    [ContentImporter(".trn", DisplayName = "VALMELOR Terrain Importer", DefaultProcessor = "VALMELORTerrainProcessor")]
+    [ContentImporter(".trn", DisplayName = "VALMELOR Terrain Importer", DefaultProcessor = "TerrainProcessor")]
     public class TerrainImporter : ContentImporter<TerrainVertex>
     {
         int NumSubdivisions;    // easy access to work out the size (significantly dont wanna calculate these each time)
