@@ -1601,7 +1601,7 @@ namespace A_Dalrilin_Game
                     break;
 
                 case 27:
-                    if (barrelsPickedUp == 10 && status == SHIPSTATUS.DOCKED && Ports.getNearestDockIndex() == 2 && Ports.getCurrentPortID() == 2)
+                    if (barrelsPickedUp >= 10 && status == SHIPSTATUS.DOCKED && Ports.getNearestDockIndex() == 2 && Ports.getCurrentPortID() == 2)
                     {
                         Dialogue_Handler.StaticIntialization("\\Quest\\27_f");
                         gameState = GameStates.MerchanntGuildVisitor;

@@ -1,0 +1,143 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using A_Dalrilin_Game;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using PhantasmLib;
+using Xunit;
+
+namespace Valmelor.Tests
+{
+    // Game statics (Grid, Ports, PlayerShip, Quests) are shared: keep these in one class.
+    // The escort and quest-27 tests go through Grid.Distance: on a branch where Grid is still a
+    // skeleton (Distance always 0), every player is "nearest to dock 1" and the quest-27 test fails.
+    public class QuestTests
+    {
+        // hands out device-less placeholders for every asset the code asks for
+        class BlankContent : ContentManager
+        {
+            public BlankContent() : base(new GameServiceContainer(), "Content") { }
+            public override T Load<T>(string assetName)
+            {
+                return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
+            }
+        }
+
+        const int Dock1 = 2030;
+        const int Dock2 = 236;
+        static readonly BlankContent content = new BlankContent();
+
+        // a level whose dock 1 is at tile 2030 and dock 2 at 236, the player at `playerTile`
+        static void SetUpLevel(short port, int playerTile)
+        {
+            Asset_Handler.StaticInit(null, content, false);
+            Grid.StaticInit(content, "Terrain_1.txt");
+            Robot_Handler.staticInit(content);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "2\n" + Dock1 + "\n" + Dock1 + "\nA\n" + Dock2 + "\n" + Dock2 + "\nB\n");
+            Ports.Initialize(file, port);
+            Robot player = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), playerTile, null, EnemyLookATType.PLAYER_SHIP, 0, playerTile);
+            typeof(PlayerShip).GetField("player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, player);
+        }
+
+        static object Private(string field)
+        {
+            return typeof(Dialogue_Handler).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
+
+        [Fact]
+        public void EveryQuestDialogueReadsWholeAsTitlePortraitsAndOnePageBlocks()
+        {
+            Asset_Handler.StaticInit(null, content, false);
+            string[] names = Enumerable.Range(1, 29).Select(i => i.ToString())
+                .Concat(new[] { "15.2", "15.3" }).Concat(Enumerable.Range(21, 9).Select(i => i + "_f")).ToArray();
+            Assert.Equal(40, names.Length);
+            foreach (string name in names)
+            {
+                Dialogue_Handler.StaticIntialization("\\Quest\\" + name);
+                string[] file = File.ReadAllLines("Content/HUD/Dialogues/Quest/" + name + ".txt");
+                int index = name.Contains("_f") ? -1 : name.StartsWith("15.") ? 15 : int.Parse(name);
+                Assert.Equal(index, Dialogue_Handler.getQuestIndex());
+                Assert.Equal(file[1], Dialogue_Handler.getQuestTitle());
+                Assert.False(string.IsNullOrWhiteSpace(file[1]), name);
+                Texture2D[] portraits = (Texture2D[])Private("characters");
+                Assert.All(portraits, p => Assert.Contains((string)p.Tag, new[] { "Bogdan", "Hero" }));
+                int linesRead = 4 + portraits.Length;
+                foreach (dialogue block in (dialogue[])Private("dialogues"))
+                {
+                    Assert.InRange(block.characterIndex, -1, portraits.Length - 1);
+                    Assert.InRange(block.Lines.Length, 1, block.MaxNumberofLines);
+                    linesRead += 3 + block.Lines.Length;
+                }
+                Assert.True(file.Length == linesRead, name + ": lines left unread or missing");
+            }
+        }
+
+        [Fact]
+        public void QuestEscortCompletesOnArrivalAndTheNextEscortStartsAfresh()
+        {
+            SetUpLevel(0, Dock2);
+            Merchant_Handler.Initialize(content, 0, true);
+            Quests.currentQuest = 4;
+            Merchant_Handler.AssignToQuest(1, 0, 2);
+            Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+            Merchant_Handler.setHealth(-50f);
+            int gold = PlayerShip.GoldCoins;
+            for (int i = 0; i < 100000 && Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN; i++)
+            {
+                Robot.staticUpdate(0.02f, Matrix.Identity);
+                Merchant_Handler.Update(true, false, 0.02f);
+            }
+            Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
+            Assert.Equal(gold + 50, PlayerShip.GoldCoins);
+            // quests 6, 10 and 24 assign again on the frame they see COMPLETED
+            Merchant_Handler.AssignToQuest(1, 0, 2);
+            Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
+            Quests.currentQuest = 6;
+            Assert.Equal(QUEST_STATUS.NONE, Merchant_Handler.getQuestState());
+            Merchant_Handler.AssignToQuest(1, 0, 1);
+            Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+        }
+
+        [Fact]
+        public void MerchantSaveBlockReadsBackExactly()
+        {
+            SetUpLevel(1, Dock2);
+            Merchant_Handler.Initialize(content, 1, true);
+            string block = "UNDERTAKEN\n2\n1\n2\n57\n64\n-1\n";
+            StreamReader sr = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(block + "next block\n")));
+            Merchant_Handler.Initialize(content, 1, ref sr);
+            Assert.Equal("next block", sr.ReadLine());
+            Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+            Assert.Equal(57, Merchant_Handler.getQuestMerchantTile());
+            MemoryStream saved = new MemoryStream();
+            StreamWriter sw = new StreamWriter(saved);
+            Merchant_Handler.Save(ref sw);
+            sw.Flush();
+            Assert.Equal(block, Encoding.UTF8.GetString(saved.ToArray()).Replace("\r\n", "\n"));
+        }
+
+        [Fact]
+        public void Quest27CompletesWithMoreThanTenBarrels()
+        {
+            SetUpLevel(2, Dock2);
+            Matrix transform = Matrix.Identity;
+            Quests.Initialize(ref transform);
+            Quests.AddQuest("Lost Pages", 27);
+            Quests.currentQuest = 27;
+            for (int i = 0; i < 11; i++)
+            {
+                Quests.incrementBarrelsCollected();
+            }
+            GameStates state = GameStates.GAMEPLAY;
+            uint level = 3;
+            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            Assert.Equal(-1, Quests.currentQuest);
+            Assert.Equal(GameStates.DIALOGUE, state);
+        }
+    }
+}
