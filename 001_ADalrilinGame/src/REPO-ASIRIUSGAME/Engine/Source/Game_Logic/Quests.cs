@@ -78,7 +78,7 @@ namespace A_Dalrilin_Game
             doneEscortShip_Q6 = false;
             doneEscortShip_Q10 = false;
             doneEscortShip_Q16 = false;
-            doneEscortShip_Q24 = false;
+            doneEscortShip_Q24 = doneEscortShip_Q241 = false;
             doneEscortShip_Q99 = false;
 
             //load the defaults
@@ -1620,7 +1620,7 @@ namespace A_Dalrilin_Game
                     {
                         PlayerShip.GoldCoins = PlayerShip.GoldCoins - 10000;
                         removeFromQuestList(true);
-                        PlayerShip.setMessage("+10000 Gold", 2);
+                        PlayerShip.setMessage("-10000 Gold", 2);
                         Dialogue_Handler.StaticIntialization("\\Quest\\28_f");
                         gameState = GameStates.MerchanntGuildVisitor;
                         PlayerShip.XP += 70;
@@ -1677,7 +1677,7 @@ namespace A_Dalrilin_Game
                 isPlayerInRightPlace = true;
 
                 //recheck for just in case if any robots are still there 
-                if (currentQuest == 18)
+                if (currentQuest == 18 || currentQuest == 13)
                 {
                     EnemyManager.removeALLRobots();
                     Spawner.AddEnemy("slam_03pirateship", 2031);
