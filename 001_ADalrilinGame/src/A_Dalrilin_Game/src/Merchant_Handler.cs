@@ -87,21 +87,19 @@ namespace A_Dalrilin_Game
             Merchant escort = merchants[0];
             if (questState == QUEST_STATUS.UNDERTAKEN)
             {
-                if (currentLevel == questPort)
+                bool destinationZone = currentLevel == questPort;
+                if (destinationZone && destinationTile == -1)
                 {
-                    if (destinationTile == -1)
-                    {
-                        destinationTile = getDockTile(questDock);
-                        escort.setDestination(destinationTile);
-                    }
+                    destinationTile = getDockTile(questDock);
+                    escort.setDestination(destinationTile);
                 }
-                else if (escort.hasReachedDestination() && !escort.CheckIfInRangeWithPlayerShip())
+                else if (!destinationZone && escort.hasReachedDestination() && !escort.CheckIfInRangeWithPlayerShip())
                 {
                     // the destination is in another zone: follow the player there
                     escort.setDestination(PlayerShip.getTile());
                 }
                 escort.UpdateQuestUndertaken(update, (uint)questDock);
-                if (currentLevel == questPort && Ports.isPortClose(escort.getTile(), (uint)questDock))
+                if (destinationZone && Ports.isPortClose(escort.getTile(), (uint)questDock))
                 {
                     int reward = escort.calculateReward();
                     PlayerShip.GoldCoins += reward;
@@ -117,51 +115,38 @@ namespace A_Dalrilin_Game
             }
             else
             {
-                if (!firstTimeEncounter)
+                if (questState == QUEST_STATUS.OFFERING && (!firstTimeEncounter || !escort.CheckIfInRangeWithPlayerShip()))
                 {
+                    // offer withdrawn: a quest is tracked now, or the player sailed off
+                    questState = QUEST_STATUS.NONE;
                     offerTimer = 0;
-                    if (questState == QUEST_STATUS.OFFERING)
-                    {
-                        questState = QUEST_STATUS.NONE;
-                    }
                 }
-                else if (questState == QUEST_STATUS.OFFERING)
+                offerTimer = firstTimeEncounter ? offerTimer + elapsed : 0;
+                if (questState == QUEST_STATUS.OFFERING)
                 {
-                    if (!escort.CheckIfInRangeWithPlayerShip())
-                    {
-                        questState = QUEST_STATUS.NONE;
-                        offerTimer = 0;
-                    }
+                    escort.Update(update);
+                }
+                else if (offerTimer < OfferDelay)
+                {
+                    Roam(escort, update);
                 }
                 else
                 {
-                    offerTimer += elapsed;
-                    if (offerTimer >= OfferDelay)
+                    // sail up to the player and offer an escort once alongside
+                    if (escort.CheckIfInRangeWithPlayerShip())
                     {
-                        // sail up to the player and offer an escort once alongside
-                        if (escort.CheckIfInRangeWithPlayerShip())
-                        {
-                            questState = QUEST_STATUS.OFFERING;
-                        }
-                        else if (escort.hasReachedDestination())
-                        {
-                            escort.setDestination(PlayerShip.getTile());
-                        }
+                        questState = QUEST_STATUS.OFFERING;
                     }
+                    else if (escort.hasReachedDestination())
+                    {
+                        escort.setDestination(PlayerShip.getTile());
+                    }
+                    escort.Update(update);
                 }
-                if (questState != QUEST_STATUS.OFFERING && offerTimer < OfferDelay && escort.hasReachedDestination())
-                {
-                    escort.setDestination(Grid.getRandomNonCollidingTile());
-                }
-                escort.Update(update);
             }
             for (int i = 1; i < merchants.Length; i++)
             {
-                if (merchants[i].hasReachedDestination())
-                {
-                    merchants[i].setDestination(Grid.getRandomNonCollidingTile());
-                }
-                merchants[i].Update(update);
+                Roam(merchants[i], update);
             }
         }
 
@@ -285,6 +270,15 @@ namespace A_Dalrilin_Game
             {
                 spriteBatch.DrawString(font, "Merchant ship hull: " + merchants[0].calculateReward() + "%", new Vector2(505, 550), Color.Black);
             }
+        }
+
+        static void Roam(Merchant merchant, bool update)
+        {
+            if (merchant.hasReachedDestination())
+            {
+                merchant.setDestination(Grid.getRandomNonCollidingTile());
+            }
+            merchant.Update(update);
         }
 
         static void Spawn(short level)
