@@ -40,6 +40,7 @@ namespace Valmelor.Tests
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "2\n" + Dock1 + "\n" + Dock1 + "\nA\n" + Dock2 + "\n" + Dock2 + "\nB\n");
             Ports.Initialize(file, port);
+            File.Delete(file);
             Robot player = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), playerTile, null, EnemyLookATType.PLAYER_SHIP, 0, playerTile);
             typeof(PlayerShip).GetField("player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, player);
         }
