@@ -1,6 +1,8 @@
 using PhantasmLib;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Valmelor.Tests
 {
     public class TextParserTests
