@@ -32,9 +32,10 @@ namespace PhantasmLib
         public static void StaticInit(ContentManager content, string file)
         {
             LoadLines(File.ReadAllLines(Path.Combine("Content", "Levels", file.Replace('\\', '/').TrimStart('.', '/'))));
-            if (content != null && selection == null)
+            IGraphicsDeviceService graphics = content == null ? null : (IGraphicsDeviceService)content.ServiceProvider.GetService(typeof(IGraphicsDeviceService));
+            if (graphics != null && selection == null)
             {
-                device = ((IGraphicsDeviceService)content.ServiceProvider.GetService(typeof(IGraphicsDeviceService))).GraphicsDevice;
+                device = graphics.GraphicsDevice;
                 effect = new BasicEffect(device);
                 selection = content.Load<Texture2D>("HUD/selection");
             }
