@@ -235,6 +235,7 @@ namespace PhantasmLib
             return max > min ? random.Next(min, max) : min;
         }
 
+        /// <summary>The whole grid's lines, blocked tiles crossed (Game1's gridDisplay); the hovered tile is drawn with the player's decals.</summary>
         public static void Draw(Matrix view, Matrix projection)
         {
             if (device == null)
@@ -269,10 +270,9 @@ namespace PhantasmLib
             effect.VertexColorEnabled = true;
             effect.LightingEnabled = false;
             device.BlendState = BlendState.AlphaBlend;
-            device.DepthStencilState = DepthStencilState.DepthRead;
+            device.DepthStencilState = DepthStencilState.Default;
             effect.CurrentTechnique.Passes[0].Apply();
             device.DrawUserPrimitives(PrimitiveType.LineList, lines.ToArray(), 0, lines.Count / 2);
-            DrawSelection(view, projection);
         }
 
         /// <summary>Highlights the tile under the mouse (drawn with the player ship's decals).</summary>

@@ -30,11 +30,13 @@ namespace PhantasmLib
             GraphicsDevice device = level_model.device;
             terrainOutput terrain = Robot_Handler.content.Load<terrainOutput>("Levels/" + name);
             texture = Robot_Handler.content.Load<Texture2D>("Levels/Textures/" + terrain.Texture_Red);
+            vertices?.Dispose();
+            indices?.Dispose();
             vertices = new VertexBuffer(device, VertexMultitextured.VertexDeclaration, terrain.vertices.Length, BufferUsage.WriteOnly);
             vertices.SetData(terrain.vertices);
             indices = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits, terrain.terrainIndices.Length, BufferUsage.WriteOnly);
             indices.SetData(terrain.terrainIndices);
-            effect = new BasicEffect(device);
+            effect = effect ?? new BasicEffect(device);
         }
 
         public string getName() { return name; }

@@ -481,7 +481,7 @@ namespace PhantasmLib
             }
         }
 
-        /// <summary>A camera-facing quad centred on centre, filled from its left edge to the given fraction.</summary>
+        /// <summary>A camera-facing quad centred on centre, filled from its left edge to the given fraction (writes depth: the terrain is drawn later).</summary>
         static void drawBillboard(Texture2D texture, Vector3 centre, float width, float height, float fill, Color color)
         {
             Matrix camera = Matrix.Invert(VIEW);
@@ -505,7 +505,7 @@ namespace PhantasmLib
             effect.DiffuseColor = color.ToVector3();
             effect.Alpha = color.A / 255f;
             device.BlendState = BlendState.AlphaBlend;
-            device.DepthStencilState = DepthStencilState.DepthRead;
+            device.DepthStencilState = DepthStencilState.Default;
             device.RasterizerState = RasterizerState.CullNone;
             effect.CurrentTechnique.Passes[0].Apply();
             device.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);
