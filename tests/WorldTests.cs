@@ -8,12 +8,12 @@ namespace Valmelor.Tests
     public class WorldTests
     {
         // 4x3 tiles of 5 units: tile 5 (row 1, col 1) and tile 6 are blocked
-        static void LoadSmallGrid()
+        internal static void LoadSmallGrid()
         {
             Grid.LoadLines(new[] { "4 3 5 0 0", "....", ".##.", "...." });
         }
 
-        static Robot NewShip(int tile)
+        internal static Robot NewShip(int tile)
         {
             return new Robot(-1, tile, null, EnemyLookATType.PLAYER_SHIP, 0, tile);
         }

@@ -1383,6 +1383,7 @@ namespace A_Dalrilin_Game
                     AdditionHPMagic = false;
                     break;
                 case MAGIC.Magic7:
+                    if (player.externProjectileIndex != Asset_Handler.getProjectileArrayIndex("cannon_17")) break;
                     CurrentCannon = oldCannon;
                     player.externProjectileIndex = Asset_Handler.getProjectileArrayIndex("cannon_" + CurrentCannon.ToString());
                     break;

@@ -872,6 +872,7 @@ namespace A_Dalrilin_Game
 
             if (getEffectTimer(currentMagic) <= 0)
             {
+                oldMagic = currentMagic;
                 currentMagic = MAGIC.NONE;
             }
         }

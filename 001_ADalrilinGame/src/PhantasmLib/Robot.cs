@@ -9,14 +9,18 @@ namespace PhantasmLib
     /// <summary>
     /// A ship on the Grid: sails a path tile to tile, turns, plays its named animations ("idle" and "move" loop,
     /// "attack*" play once and end), fires its projectile at a target and keeps its health.
-    /// Forward is -Z turned by the root rotation.
+    /// Forward is -Z turned by the root rotation. A robot the EnemyManager runs (hunting) chases its target and fires in range.
     /// </summary>
     public class Robot
     {
         const float AttackDuration = 1f;
         const float TurnSpeed = 2.5f;
-        const float ProjectileSpeed = 40f;
         const int NearbyTiles = 4;
+        const float FireRange = 6;
+        const float StopRange = 3;
+        const float ReloadTime = 3f;
+        const float RepathTime = 1f;
+        const float SplashTime = 0.6f;
         static readonly Vector3 NoImpact = new Vector3(100000f, -100000f, 100000f);
 
         static GraphicsDevice device;
@@ -28,12 +32,15 @@ namespace PhantasmLib
         static Matrix PROJECTION = Matrix.Identity;
         static float elapsed = 1f / 60f;
         static int frame;
+        static Random random = new Random();
 
         class Projectile
         {
             public int type;
             public Vector3 position;
             public Vector3 target;
+            public bool consumed;
+            public float age;
         }
 
         public int externProjectileIndex;
@@ -57,6 +64,15 @@ namespace PhantasmLib
         bool shotPending;
         List<Projectile> projectiles = new List<Projectile>();
         List<Projectile> impacts = new List<Projectile>();
+        List<Projectile> splashes = new List<Projectile>();
+        float reload = (float)random.NextDouble() * ReloadTime;
+        float repathTimer;
+        // set by EnemyManager: chase and fire, its status effects, its tint and how far it has sunk
+        internal bool hunting;
+        internal bool frozen;
+        internal bool blind;
+        internal Vector3 tint = Vector3.One;
+        internal float sink;
         HEALTHBAR_TEXTURETYPE healthBarType = HEALTHBAR_TEXTURETYPE.PLAYER;
 
         public static void staticInit(GraphicsDevice graphicsDevice, ContentManager content, ref Matrix projection, bool debug)
@@ -142,7 +158,8 @@ namespace PhantasmLib
                 pitch += animation.StartsWith("attackf") ? kick : 0;
             }
             float bob = 0.1f * (float)Math.Sin(t * 2f);
-            return Matrix.CreateRotationZ(roll) * Matrix.CreateRotationX(pitch) * Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position + new Vector3(0, bob, 0));
+            roll += 0.4f * sink;
+            return Matrix.CreateRotationZ(roll) * Matrix.CreateRotationX(pitch) * Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position + new Vector3(0, bob - sink, 0));
         }
 
         public BoundingBox getGlobalBoundingBox()
@@ -196,19 +213,116 @@ namespace PhantasmLib
             return animation.StartsWith("attack") && animationTime >= AttackDuration;
         }
 
-        /// <summary>Enemy-style update (the chasing AI is EnemyManager's): animation and projectiles.</summary>
+        /// <summary>Enemy-style update: a hunting robot chases the target's tile and fires at the target in range (blind: wanders
+        /// and holds fire; frozen: stays put); any robot steps its animation, path and projectiles.</summary>
         public void Update(bool update, Vector3 target, int playerTile)
         {
-            if (update)
+            if (!update)
             {
-                stepAnimationAndProjectiles(target);
+                return;
             }
+            if (hunting && !frozen)
+            {
+                hunt(target, playerTile >= 0 ? playerTile : Grid.TilePointCollision(target));
+            }
+            if (!frozen)
+            {
+                stepMovement();
+            }
+            stepAnimationAndProjectiles(target);
+        }
+
+        void hunt(Vector3 target, int targetTile)
+        {
+            reload -= elapsed;
+            repathTimer -= elapsed;
+            bool attacking = animation.StartsWith("attack") && animationTime < AttackDuration;
+            if (blind)
+            {
+                if (destinationTile == -1 && repathTimer <= 0)
+                {
+                    repathTimer = RepathTime;
+                    SetDestinationTile(Grid.getRandomNonCollidingTile(tile - NearbyTiles, tile + NearbyTiles));
+                    calculatePath();
+                }
+                if (!attacking)
+                {
+                    setAIStatus(path.Count > 0 ? "move" : "idle");
+                }
+                return;
+            }
+            float distance = Grid.Distance(tile, targetTile);
+            if (distance > StopRange)
+            {
+                if (repathTimer <= 0 && (destinationTile == -1 || Grid.Distance(destinationTile, targetTile) > 2))
+                {
+                    repathTimer = RepathTime;
+                    SetDestinationTile(targetTile);
+                    calculatePath();
+                }
+            }
+            else
+            {
+                path.Clear();
+                destinationTile = -1;
+            }
+            if (attacking)
+            {
+                return;
+            }
+            string side = distance <= FireRange ? attackSide(target) : null;
+            if (side != null && reload <= 0)
+            {
+                reload = ReloadTime;
+                if (animation == "attack" + side)
+                {
+                    restartAnimation();
+                }
+                setAIStatus("attack" + side);
+                return;
+            }
+            if (side == null && distance <= StopRange)
+            {
+                turnTowards(target - position);
+            }
+            setAIStatus(path.Count > 0 ? "move" : "idle");
+        }
+
+        /// <summary>"f", "l" or "r" as PlayerShip.calculateOrientation sorts the target (front within 30 degrees); null behind.</summary>
+        string attackSide(Vector3 target)
+        {
+            Vector3 forward = getForward();
+            Vector2 ahead = Vector2.Normalize(new Vector2(forward.X, forward.Z));
+            Vector2 toTarget = new Vector2(target.X - position.X, target.Z - position.Z);
+            if (toTarget.LengthSquared() < 0.0001f)
+            {
+                return "f";
+            }
+            toTarget.Normalize();
+            float angle = MathHelper.ToDegrees((float)Math.Acos(MathHelper.Clamp(Vector2.Dot(ahead, toTarget), -1, 1)));
+            if (angle <= 30)
+            {
+                return "f";
+            }
+            if (angle >= 170)
+            {
+                return null;
+            }
+            return ahead.Y * toTarget.X - toTarget.Y * ahead.X > 0 ? "l" : "r";
         }
 
         void stepAnimationAndProjectiles(Vector3 target)
         {
             animationTime += elapsed;
             impacts.Clear();
+            for (int i = splashes.Count - 1; i >= 0; i--)
+            {
+                splashes[i].age += elapsed;
+                if (splashes[i].age > SplashTime)
+                {
+                    splashes.RemoveAt(i);
+                }
+            }
             if (shotPending)
             {
                 shotPending = false;
@@ -222,12 +336,12 @@ namespace PhantasmLib
             {
                 Projectile shot = projectiles[i];
                 Vector3 toTarget = shot.target - shot.position;
-                float step = ProjectileSpeed * elapsed;
+                float step = Projectiles.getSpeed(shot.type) * elapsed;
                 if (toTarget.Length() <= step)
                 {
                     shot.position = shot.target;
-                    impacts.Add(shot);
                     projectiles.RemoveAt(i);
+                    impact(shot);
                 }
                 else
                 {
@@ -355,22 +469,42 @@ namespace PhantasmLib
 
         public string getAIStatus() { return aiStatus; }
 
-        // Projectiles
-        public bool hasProjectiles() { return projectiles.Count > 0; }
+        // Projectiles: flying ones, and this frame's impacts (one that landed on its target may still hit a box this frame)
+        public bool hasProjectiles()
+        {
+            return projectiles.Count > 0 || impacts.Exists(shot => !shot.consumed);
+        }
 
-        /// <summary>Damage of a flying projectile inside the box (consumed), 0 when none hits.</summary>
+        /// <summary>Damage of a projectile inside the box (consumed: it hits once), 0 when none hits.</summary>
         public float CollisionDetection(BoundingBox box)
         {
             for (int i = 0; i < projectiles.Count; i++)
             {
-                if (box.Contains(projectiles[i].position) != ContainmentType.Disjoint)
+                Projectile shot = projectiles[i];
+                if (box.Contains(shot.position) != ContainmentType.Disjoint)
                 {
-                    impacts.Add(projectiles[i]);
                     projectiles.RemoveAt(i);
-                    return definition.damage;
+                    impact(shot);
+                    shot.consumed = true;
+                    return definition.damage * Projectiles.getDamage(shot.type);
+                }
+            }
+            foreach (Projectile shot in impacts)
+            {
+                if (!shot.consumed && box.Contains(shot.position) != ContainmentType.Disjoint)
+                {
+                    shot.consumed = true;
+                    return definition.damage * Projectiles.getDamage(shot.type);
                 }
             }
             return 0;
+        }
+
+        /// <summary>A projectile struck (a box or the water): CheckProjectileCollided reports it this frame, drawParticles shows it.</summary>
+        void impact(Projectile shot)
+        {
+            impacts.Add(shot);
+            splashes.Add(shot);
         }
 
         /// <summary>Where a projectile of the given kind struck this frame; far away when none did.</summary>
@@ -417,6 +551,7 @@ namespace PhantasmLib
                     meshEffect.World = bones[mesh.ParentBone.Index] * world;
                     meshEffect.View = VIEW;
                     meshEffect.Projection = PROJECTION;
+                    meshEffect.DiffuseColor = tint;
                     meshEffect.TextureEnabled = definition.texture != null;
                     meshEffect.Texture = definition.texture;
                     meshEffect.LightingEnabled = true;
@@ -467,17 +602,28 @@ namespace PhantasmLib
             }
         }
 
-        public void drawParticles() { }
-
-        public void drawProjectiles()
+        /// <summary>The hit effect at each recent impact.</summary>
+        public void drawParticles()
         {
             if (device == null)
             {
                 return;
             }
+            foreach (Projectile splash in splashes)
+            {
+                drawImpact(splash.position, splash.age / SplashTime);
+            }
+        }
+
+        static void drawImpact(Vector3 where, float progress)
+        {
+        }
+
+        public void drawProjectiles()
+        {
             foreach (Projectile shot in projectiles)
             {
-                drawBillboard(dotTexture, shot.position, 0.5f, 0.5f, 1, Color.Black);
+                Projectiles.Draw(shot.type, shot.position);
             }
         }
 
