@@ -77,7 +77,7 @@ namespace Valmelor.Tests
             BoundingBox box = new BoundingBox(target - new Vector3(2), target + new Vector3(2));
             float first = 0;
             float total = 0;
-            for (int frame = 0; frame < 240; frame++)
+            for (int frame = 0; frame < 360; frame++)
             {
                 float delta = Step(target, box, 0);
                 Assert.True(delta <= 0);

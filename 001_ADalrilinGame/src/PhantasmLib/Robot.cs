@@ -18,7 +18,7 @@ namespace PhantasmLib
         const int NearbyTiles = 4;
         const float FireRange = 6;
         const float StopRange = 3;
-        const float ReloadTime = 3f;
+        const float ReloadTime = 5f;
         const float RepathTime = 1f;
         const float SplashTime = 0.6f;
         static readonly Vector3 NoImpact = new Vector3(100000f, -100000f, 100000f);
