@@ -201,6 +201,7 @@ namespace PhantasmLib
         {
             mousePosition = point;
             boolVar1 = false;
+            intVar1 = -1;
             Element button = ButtonAt(point);
             if (!click || button == null)
             {
