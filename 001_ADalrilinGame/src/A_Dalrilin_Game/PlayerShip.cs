@@ -300,7 +300,7 @@ namespace A_Dalrilin_Game
             int tmpVar = Robot_Handler.LoadLevelRobot("slam_01playership");
             int tmp = Int32.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             player = new Robot(tmpVar, tmp, null, EnemyLookATType.PLAYER_SHIP, WorldID, tmp);
-            player.setCurrentHealth(float.Parse(reader.ReadLine(), CultureInfo.InvariantCulture));
+            float currentHealth = float.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             LookAt = player.getPosition();
             pickUps = new shipPickUp();
 
@@ -319,6 +319,7 @@ namespace A_Dalrilin_Game
             
             float health = float.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             player.setHealth(health);
+            player.setCurrentHealth(currentHealth);
             
             AdditionHPUpgrade = Boolean.Parse(reader.ReadLine());
             defenceUpgrade = Boolean.Parse(reader.ReadLine());

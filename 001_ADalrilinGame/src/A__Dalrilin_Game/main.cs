@@ -336,6 +336,7 @@ namespace A_Dalrilin_Game
             CurrentLoading = "Loading Levels";
             levels.setLevelbyName(LevelName);
             World_Map.setCurrentLevelName(LevelName);
+            World_Map.setLevelID(-1);
             levels.loadModels();
             CurrentLoading = "Initializing Enemies";
             PhantasmLib.EnemyManager.StaticInit(false, false);
@@ -401,6 +402,7 @@ namespace A_Dalrilin_Game
             cam = new PhantasmLib.Camera(Vector3.Zero);
             levels.setLevelbyName(LevelName);
             World_Map.setCurrentLevelName(LevelName);
+            World_Map.setLevelID(-1);
             levels.loadModels();
             string terrainName = levels.getName();
             PhantasmLib.Grid.StaticInit(Content, terrainName + ".txt");
@@ -471,7 +473,7 @@ namespace A_Dalrilin_Game
                 varName = "text_Slot" + strVal;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
                 menu.setTextBoxTextID(varName, data);
-                menu.enableButton(0, int.Parse(strVal, System.Globalization.CultureInfo.InvariantCulture) - 1);
+                menu.enableButton(0, int.TryParse(strVal, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out int slotNumber) ? slotNumber - 1 : -1);
             }
             PhantasmLib.Menu_Manager.setIntVar2(-1);
         }
