@@ -1,6 +1,6 @@
 // Stand-in for the XNA Bloom sample's BloomComponent (its HLSL shaders cannot be compiled here):
-// draws the scene into a render target, blurs it by down-sampling with SpriteBatch and adds the
-// blurred copy back by the settings' intensities.
+// draws the scene into a render target, keeps what is brighter than the threshold, blurs it by
+// down-sampling with SpriteBatch and lays the blurred copy over the scene by the settings' intensities.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -12,6 +12,19 @@ namespace A_Dalrilin_Game
         SpriteBatch spriteBatch;
         RenderTarget2D sceneTarget;
         RenderTarget2D[] blurTargets;
+        Texture2D white;
+        // bloom + base * (1 - bloom), as the sample's combine shader does
+        static readonly BlendState screen = new BlendState
+        {
+            ColorSourceBlend = Blend.One,
+            ColorDestinationBlend = Blend.InverseSourceColor
+        };
+        static readonly BlendState subtract = new BlendState
+        {
+            ColorBlendFunction = BlendFunction.ReverseSubtract,
+            ColorSourceBlend = Blend.One,
+            ColorDestinationBlend = Blend.One
+        };
 
         public BloomComponent(Game game)
             : base(game)
@@ -20,6 +33,8 @@ namespace A_Dalrilin_Game
         protected override void LoadContent()
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
+            white = new Texture2D(GraphicsDevice, 1, 1);
+            white.SetData(new[] { Color.White });
             MakeScreenTargets();
         }
         public void MakeScreenTargets()
@@ -59,15 +74,22 @@ namespace A_Dalrilin_Game
                 spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque, SamplerState.LinearClamp, null, null);
                 spriteBatch.Draw(source, new Rectangle(0, 0, blurTargets[i].Width, blurTargets[i].Height), Color.White);
                 spriteBatch.End();
+                if (i == 0)
+                {
+                    // keep only what is brighter than the threshold
+                    spriteBatch.Begin(SpriteSortMode.Immediate, subtract);
+                    spriteBatch.Draw(white, new Rectangle(0, 0, blurTargets[0].Width, blurTargets[0].Height), new Color(new Vector3(Settings.BloomThreshold)));
+                    spriteBatch.End();
+                }
                 source = blurTargets[i];
             }
             GraphicsDevice.SetRenderTarget(null);
-            Rectangle screen = new Rectangle(0, 0, GraphicsDevice.PresentationParameters.BackBufferWidth, GraphicsDevice.PresentationParameters.BackBufferHeight);
+            Rectangle bounds = new Rectangle(0, 0, GraphicsDevice.PresentationParameters.BackBufferWidth, GraphicsDevice.PresentationParameters.BackBufferHeight);
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque, SamplerState.LinearClamp, null, null);
-            spriteBatch.Draw(sceneTarget, screen, Color.White * Settings.BaseIntensity);
+            spriteBatch.Draw(sceneTarget, bounds, Color.White * Settings.BaseIntensity);
             spriteBatch.End();
-            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, SamplerState.LinearClamp, null, null);
-            spriteBatch.Draw(source, screen, Color.White * Settings.BloomIntensity);
+            spriteBatch.Begin(SpriteSortMode.Immediate, screen, SamplerState.LinearClamp, null, null);
+            spriteBatch.Draw(source, bounds, Color.White * Settings.BloomIntensity);
             spriteBatch.End();
         }
     }
