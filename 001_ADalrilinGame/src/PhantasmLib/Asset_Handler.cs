@@ -16,7 +16,21 @@ namespace PhantasmLib
             device = graphicsDevice;
             content = contentManager;
         }
-        public static void LoadGameAssets() { }
+        static string[] projectileNames;
+
+        /// <summary>
+        /// Makes the shared cartoon effect (needed before NPC_Character.StaticInit) and the projectile registry
+        /// "cannon_1".."cannon_17" (indices 0..16).
+        /// </summary>
+        public static void LoadGameAssets()
+        {
+            cartoonEffect = CartoonEffect.Create(device);
+            projectileNames = new string[17];
+            for (int i = 0; i < projectileNames.Length; i++)
+            {
+                projectileNames[i] = "cannon_" + (i + 1);
+            }
+        }
         public static Texture2D getTextureFromFilePath(string path)
         {
             string name = path.Replace('\\', '/');
@@ -40,7 +54,20 @@ namespace PhantasmLib
             }
             return texture;
         }
-        public static int getProjectileArrayIndex(string name) { return 0; }
-        public static int getParticleIndexFromName(string name) { return 0; }
+        /// <summary>
+        /// Index of a projectile by name; names outside the registry (a saved "cannon_0") give cannon_1's.
+        /// </summary>
+        public static int getProjectileArrayIndex(string name)
+        {
+            int index = System.Array.IndexOf(projectileNames, name);
+            return index < 0 ? 0 : index;
+        }
+        /// <summary>
+        /// Index of a named particle effect in the ParticleSystemSettings table, -1 if there is none.
+        /// </summary>
+        public static int getParticleIndexFromName(string name)
+        {
+            return ParticleSystemSettings.IndexOf(name);
+        }
     }
 }

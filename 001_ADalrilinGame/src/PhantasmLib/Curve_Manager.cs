@@ -1,11 +1,59 @@
+using System;
+using System.Globalization;
+using System.IO;
 using Microsoft.Xna.Framework;
 
 namespace PhantasmLib
 {
+    /// <summary>
+    /// The level's NPC paths, read from its Curves.txt: the curve count C; per curve a line with its key
+    /// count K, then K lines "t x y z" (invariant culture). A curve is evaluated by t and repeats past its ends.
+    /// </summary>
     public static class Curve_Manager
     {
-        public static void Initialize(string file) { }
-        public static Vector3 EvaluateCurve(int curve, float position) { return Vector3.Zero; }
-        public static float MaxPosition(int curve) { return 0; }
+        static Curve[,] curves = new Curve[0, 3];
+
+        public static void Initialize(string file)
+        {
+            string path = file.Replace('\\', '/').Replace("/content/", "/Content/");
+            string[] v = File.ReadAllText(path).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            int next = 0;
+            int count = int.Parse(v[next++], CultureInfo.InvariantCulture);
+            curves = new Curve[count, 3];
+            for (int i = 0; i < count; i++)
+            {
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    curves[i, axis] = new Curve();
+                    curves[i, axis].PreLoop = CurveLoopType.Cycle;
+                    curves[i, axis].PostLoop = CurveLoopType.Cycle;
+                }
+                int keys = int.Parse(v[next++], CultureInfo.InvariantCulture);
+                for (int k = 0; k < keys; k++)
+                {
+                    float t = float.Parse(v[next++], CultureInfo.InvariantCulture);
+                    for (int axis = 0; axis < 3; axis++)
+                    {
+                        curves[i, axis].Keys.Add(new CurveKey(t, float.Parse(v[next++], CultureInfo.InvariantCulture)));
+                    }
+                }
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    curves[i, axis].ComputeTangents(CurveTangent.Smooth);
+                }
+            }
+        }
+        public static int getNumberCurves()
+        {
+            return curves.GetLength(0);
+        }
+        public static Vector3 EvaluateCurve(int curve, float position)
+        {
+            return new Vector3(curves[curve, 0].Evaluate(position), curves[curve, 1].Evaluate(position), curves[curve, 2].Evaluate(position));
+        }
+        public static float MaxPosition(int curve)
+        {
+            return curves[curve, 0].Keys[curves[curve, 0].Keys.Count - 1].Position;
+        }
     }
 }

@@ -1,23 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
+    /// <summary>
+    /// Plays the game's cues with MonoGame's audio. Content/Sounds/Cues.txt maps each cue, one a line, as
+    /// "category file cue name": category bg (music), fx (effects) or amb (ambience; bg and amb loop), file a
+    /// WAV under Content/. The 4-argument Play places the sound at its position against the listener given to
+    /// update(); player and ambient emitters sound at the listener. Cues missing from the table are ignored.
+    /// </summary>
     public static class Sound_Handler
     {
-        public static void Initialize() { }
-        public static void InitializeDebug(SpriteBatch spriteBatch, SpriteFont font, ref Matrix transform) { }
-        public static void setBackgroundVolume(float volume) { }
-        public static void setFXVolume(float volume) { }
-        public static void setAMBVolume(float volume) { }
-        public static void update(Vector3 listener) { }
-        public static void StopAll() { }
-        public static void PauseAll() { }
-        public static void ResumeAll() { }
-        public static void stopALLBackgroundSounds() { }
-        public static void Play(string cue, SoundEmitterType type) { }
-        public static void Play(string cue, SoundEmitterType type, int worldID, Vector3 position) { }
-        public static void Stop(string cue, AudioStopOptions options, int worldID, SoundEmitterType type) { }
+        class Playing
+        {
+            public string Cue;
+            public string Category;
+            public SoundEffectInstance Instance;
+            public AudioEmitter Emitter;
+        }
+
+        static Dictionary<string, string[]> cues = new Dictionary<string, string[]>();
+        static Dictionary<string, SoundEffect> sounds = new Dictionary<string, SoundEffect>();
+        static List<Playing> playing = new List<Playing>();
+        static AudioListener listener = new AudioListener();
+        static float backgroundVolume = 1;
+        static float fxVolume = 1;
+        static float ambientVolume = 1;
+
+        public static void Initialize()
+        {
+            cues = ReadCueTable("Content/Sounds/Cues.txt");
+            sounds.Clear();
+            SoundEffect.DistanceScale = 20;   // full volume within 20 units, fading beyond
+            try
+            {
+                foreach (string[] cue in cues.Values)
+                {
+                    if (!sounds.ContainsKey(cue[1]))
+                    {
+                        using (Stream stream = File.OpenRead("Content/" + cue[1]))
+                        {
+                            sounds[cue[1]] = SoundEffect.FromStream(stream);
+                        }
+                    }
+                }
+            }
+            catch (NoAudioHardwareException)
+            {
+                sounds.Clear();   // no sound device: every cue stays silent
+            }
+        }
+        // cue name -> { category, file }
+        internal static Dictionary<string, string[]> ReadCueTable(string file)
+        {
+            Dictionary<string, string[]> table = new Dictionary<string, string[]>();
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] v = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                if (v.Length == 3)
+                {
+                    table[v[2]] = new string[] { v[0], v[1] };
+                }
+            }
+            return table;
+        }
+        public static void InitializeDebug(SpriteBatch spriteBatch, SpriteFont font, ref Matrix transform)
+        {
+        }
+        public static void setBackgroundVolume(float volume)
+        {
+            backgroundVolume = volume;
+            ApplyVolumes();
+        }
+        public static void setFXVolume(float volume)
+        {
+            fxVolume = volume;
+            ApplyVolumes();
+        }
+        public static void setAMBVolume(float volume)
+        {
+            ambientVolume = volume;
+            ApplyVolumes();
+        }
+        static float VolumeOf(string category)
+        {
+            return MathHelper.Clamp(category == "bg" ? backgroundVolume : category == "amb" ? ambientVolume : fxVolume, 0, 1);
+        }
+        static void ApplyVolumes()
+        {
+            foreach (Playing p in playing)
+            {
+                p.Instance.Volume = VolumeOf(p.Category);
+            }
+        }
+        public static void update(Vector3 listenerPosition)
+        {
+            listener.Position = listenerPosition;
+            for (int i = playing.Count - 1; i >= 0; i--)
+            {
+                if (playing[i].Instance.State == SoundState.Stopped)
+                {
+                    playing[i].Instance.Dispose();
+                    playing.RemoveAt(i);
+                }
+                else if (playing[i].Emitter != null)
+                {
+                    playing[i].Instance.Apply3D(listener, playing[i].Emitter);
+                }
+            }
+        }
+        public static void StopAll()
+        {
+            Stop(p => true);
+        }
+        public static void PauseAll()
+        {
+            foreach (Playing p in playing)
+            {
+                if (p.Instance.State == SoundState.Playing)
+                {
+                    p.Instance.Pause();
+                }
+            }
+        }
+        public static void ResumeAll()
+        {
+            foreach (Playing p in playing)
+            {
+                if (p.Instance.State == SoundState.Paused)
+                {
+                    p.Instance.Resume();
+                }
+            }
+        }
+        public static void stopALLBackgroundSounds()
+        {
+            Stop(p => p.Category == "bg");
+        }
+        public static void Play(string cue, SoundEmitterType type)
+        {
+            Start(cue, null);
+        }
+        public static void Play(string cue, SoundEmitterType type, int worldID, Vector3 position)
+        {
+            AudioEmitter emitter = null;
+            if (type != SoundEmitterType.player && type != SoundEmitterType.ambient)
+            {
+                emitter = new AudioEmitter();
+                emitter.Position = position;
+            }
+            Start(cue, emitter);
+        }
+        // stops every instance of the cue, whatever emitter it was played with
+        public static void Stop(string cue, AudioStopOptions options, int worldID, SoundEmitterType type)
+        {
+            Stop(p => p.Cue == cue);
+        }
+        static void Stop(Predicate<Playing> match)
+        {
+            for (int i = playing.Count - 1; i >= 0; i--)
+            {
+                if (match(playing[i]))
+                {
+                    playing[i].Instance.Stop();
+                    playing[i].Instance.Dispose();
+                    playing.RemoveAt(i);
+                }
+            }
+        }
+        static void Start(string cue, AudioEmitter emitter)
+        {
+            string[] entry;
+            SoundEffect sound;
+            if (!cues.TryGetValue(cue, out entry) || !sounds.TryGetValue(entry[1], out sound))
+            {
+                return;
+            }
+            Playing p = new Playing();
+            p.Cue = cue;
+            p.Category = entry[0];
+            p.Emitter = emitter;
+            p.Instance = sound.CreateInstance();
+            p.Instance.IsLooped = p.Category != "fx";
+            p.Instance.Volume = VolumeOf(p.Category);
+            p.Instance.Play();
+            if (emitter != null)
+            {
+                p.Instance.Apply3D(listener, emitter);
+            }
+            playing.Add(p);
+        }
     }
 }

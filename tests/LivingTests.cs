@@ -1,0 +1,119 @@
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using PhantasmLib;
+using Xunit;
+
+namespace Valmelor.Tests
+{
+    public class LivingTests
+    {
+        [Fact]
+        public void CurveIsReadFromWindowsStylePathEvaluatedByTAndWraps()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "1\n3\n0 0 0 0\n10 10 0 0\n20 0 0 0\n");
+            Curve_Manager.Initialize(file.Replace('/', '\\'));
+
+            Assert.Equal(1, Curve_Manager.getNumberCurves());
+            Assert.Equal(20, Curve_Manager.MaxPosition(0));
+            Assert.Equal(10, Curve_Manager.EvaluateCurve(0, 10).X, 3);
+            Assert.Equal(Curve_Manager.EvaluateCurve(0, 5).X, Curve_Manager.EvaluateCurve(0, 25).X, 3);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void NpcAnimationPlaysItsFramesToTheEndFlag()
+        {
+            RigidBodyAnimations animations = new RigidBodyAnimations(2, @".\Content\Characters\Animations\npc_01villager.txt");
+            StaticModelAnimator animator = new StaticModelAnimator(2);
+            Assert.Equal(3, animations.getNumberAnimations());
+            Assert.Equal(0, animations.getMovementSpeed(2));
+
+            animator.startAnimation(animations.getAnimation(0));
+            for (int i = 0; i < 29; i++)
+            {
+                animator.update();
+                Assert.False(animator.AnimEndFlag[0]);
+            }
+            animator.update();
+            Assert.True(animator.AnimEndFlag[0]);
+            Assert.Equal(animations.getAnimation(0).Rotations[29][1], animator.getRotValues()[1]);
+
+            animator.resetAnimation();
+            Assert.False(animator.AnimEndFlag[0]);
+        }
+
+        [Fact]
+        public void EveryCuePlayedIsMappedAndUnknownCuesAreIgnored()
+        {
+            var table = Sound_Handler.ReadCueTable("Content/Sounds/Cues.txt");
+            for (int i = 1; i <= 16; i++)
+            {
+                Assert.Contains("Default_Cannon" + i, table.Keys);
+                Assert.Contains("Default_Ammo" + i, table.Keys);
+            }
+            foreach (string cue in new[] { "Event_buy", "Event_sell", "Event_upgrade purchased", "Event_Victory",
+                "Event_barrel_pickup", "Event_potion_pickup", "Event_chest_pickup", "Ambient_Docked" })
+            {
+                Assert.Contains(cue, table.Keys);
+            }
+
+            Sound_Handler.Initialize();
+            Sound_Handler.Play("Ambient_Docked", SoundEmitterType.player, 1, Vector3.Zero);
+            Sound_Handler.Play("Event_chest_pickup", SoundEmitterType.DEFAULT, 0, new Vector3(5, 0, 0));
+            Sound_Handler.Play("no such cue", SoundEmitterType.other);
+            Sound_Handler.update(Vector3.Zero);
+            Sound_Handler.Stop("Ambient_Docked", Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate, 1, SoundEmitterType.ambient);
+            Sound_Handler.StopAll();
+        }
+
+        [Fact]
+        public void CartoonEffectLoadsAndLightsTheTexture()
+        {
+            using (Game game = new Game())
+            {
+                GraphicsDeviceManager manager = new GraphicsDeviceManager(game);
+                manager.PreferredBackBufferWidth = 64;
+                manager.PreferredBackBufferHeight = 64;
+                ((IGraphicsDeviceManager)manager).CreateDevice();
+                GraphicsDevice device = game.GraphicsDevice;
+                Asset_Handler.StaticInit(device, game.Content, true);
+                Asset_Handler.LoadGameAssets();
+                Effect effect = Asset_Handler.cartoonEffect;
+
+                Assert.NotNull(effect.Techniques["CreateShadowMap"]);
+                Assert.Equal(16, Asset_Handler.getProjectileArrayIndex("cannon_17"));
+
+                Texture2D white = new Texture2D(device, 1, 1);
+                white.SetData(new[] { Color.White });
+                effect.CurrentTechnique = effect.Techniques["DirectionalLight"];
+                effect.Parameters["World"].SetValue(Matrix.Identity);
+                effect.Parameters["View"].SetValue(Matrix.Identity);
+                effect.Parameters["Projection"].SetValue(Matrix.Identity);
+                effect.Parameters["lightEnable"].SetValue(true);
+                effect.Parameters["amb"].SetValue(0.25f);
+                effect.Parameters["enableTextureScroll"].SetValue(false);
+                effect.Parameters["lightDir1"].SetValue(new Vector3(0, 0, -1));
+                effect.Parameters["lightColor1"].SetValue(new Vector4(0.5f, 0.5f, 0.5f, 1));
+                effect.Parameters["Texture"].SetValue(white);
+                VertexPositionNormalTexture[] quad =
+                {
+                    new VertexPositionNormalTexture(new Vector3(-1, 1, 0.5f), Vector3.Backward, Vector2.Zero),
+                    new VertexPositionNormalTexture(new Vector3(1, 1, 0.5f), Vector3.Backward, Vector2.Zero),
+                    new VertexPositionNormalTexture(new Vector3(-1, -1, 0.5f), Vector3.Backward, Vector2.Zero),
+                    new VertexPositionNormalTexture(new Vector3(1, -1, 0.5f), Vector3.Backward, Vector2.Zero)
+                };
+                device.Clear(Color.Black);
+                device.RasterizerState = RasterizerState.CullNone;
+                effect.CurrentTechnique.Passes[0].Apply();
+                device.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);
+                Color[] pixels = new Color[64 * 64];
+                device.GetBackBufferData(pixels);
+
+                // ambient 0.25 + facing light 1 x 0.5
+                Assert.InRange(pixels[32 * 64 + 32].R, 189, 193);
+            }
+        }
+    }
+}
