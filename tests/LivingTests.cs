@@ -1,5 +1,10 @@
+using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
+using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using PhantasmLib;
 using Xunit;
@@ -8,6 +13,21 @@ namespace Valmelor.Tests
 {
     public class LivingTests
     {
+        static Game NewGame()
+        {
+            Game game = new Game();
+            GraphicsDeviceManager manager = new GraphicsDeviceManager(game);
+            manager.PreferredBackBufferWidth = 64;
+            manager.PreferredBackBufferHeight = 64;
+            ((IGraphicsDeviceManager)manager).CreateDevice();
+            return game;
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
         [Fact]
         public void CurveIsReadFromWindowsStylePathEvaluatedByTAndWraps()
         {
@@ -71,12 +91,8 @@ namespace Valmelor.Tests
         [Fact]
         public void CartoonEffectLoadsAndLightsTheTexture()
         {
-            using (Game game = new Game())
+            using (Game game = NewGame())
             {
-                GraphicsDeviceManager manager = new GraphicsDeviceManager(game);
-                manager.PreferredBackBufferWidth = 64;
-                manager.PreferredBackBufferHeight = 64;
-                ((IGraphicsDeviceManager)manager).CreateDevice();
                 GraphicsDevice device = game.GraphicsDevice;
                 Asset_Handler.StaticInit(device, game.Content, true);
                 Asset_Handler.LoadGameAssets();
@@ -113,6 +129,41 @@ namespace Valmelor.Tests
 
                 // ambient 0.25 + facing light 1 x 0.5
                 Assert.InRange(pixels[32 * 64 + 32].R, 189, 193);
+            }
+        }
+
+        [Fact]
+        public void SailingOntoAPickupPaysOnceAndPlaysThePickupEffectWhereItWas()
+        {
+            using (Game game = NewGame())
+            {
+                ContentManager content = new ContentManager(game.Services, "Content");
+                Matrix projection = Matrix.Identity;
+                ParticleSystemSettings.StaticInit(game.GraphicsDevice);
+                Asset_Handler.StaticInit(game.GraphicsDevice, content, true);
+                Grid.StaticInit(content, "Terrain_1.txt");
+                Robot_Handler.staticInit(content);
+                Inventory.Initialize();
+                Alchemy.Initialize();
+                shipPickUp.staticInit(content, ref projection);
+                shipPickUp pickups = new shipPickUp();
+                object item = ((Array)Field(pickups, "items")).GetValue(0);
+                int tile = (int)item.GetType().GetField("Tile").GetValue(item);
+                Vector3 where = (Vector3)item.GetType().GetField("Position").GetValue(item);
+                Robot ship = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), tile, null, EnemyLookATType.PLAYER_SHIP, 0, tile);
+                typeof(PlayerShip).GetField("player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, ship);
+
+                pickups.Update(tile, 0.02f);
+                pickups.Update(tile, 0.02f);
+                Robot_Handler.content = null;   // other tests load ships without a device
+
+                Assert.Equal(4, Field(pickups, "NumberItems"));
+                ParticleSystem effect = (ParticleSystem)typeof(shipPickUp).GetField("CollisionParticle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                IList particles = (IList)Field(effect, "particles");
+                Assert.Equal(40, particles.Count);
+                Vector3 at = (Vector3)particles[0].GetType().GetField("Position").GetValue(particles[0]);
+                Assert.Equal(where.X, at.X);
+                Assert.Equal(where.Z, at.Z);
             }
         }
     }

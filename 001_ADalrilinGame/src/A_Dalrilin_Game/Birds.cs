@@ -35,8 +35,8 @@ namespace A_Dalrilin_Game
             for (int i = 0; i < Count; i++)
             {
                 angle[i] = MathHelper.TwoPi * i / Count;
-                radius[i] = size * (0.1f + 0.05f * (float)random.NextDouble());
-                height[i] = 20 + 10 * (float)random.NextDouble();
+                radius[i] = size * (0.1f + 0.2f * (float)random.NextDouble());
+                height[i] = 10 + 6 * (float)random.NextDouble();
                 speed[i] = (i % 2 == 0 ? 1 : -1) * (0.004f + 0.003f * (float)random.NextDouble());
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -16,20 +17,15 @@ namespace PhantasmLib
             device = graphicsDevice;
             content = contentManager;
         }
-        static string[] projectileNames;
+        // the projectile registry: "cannon_1".."cannon_17" at indices 0..16
+        static string[] projectileNames = Enumerable.Range(1, 17).Select(i => "cannon_" + i).ToArray();
 
         /// <summary>
-        /// Makes the shared cartoon effect (needed before NPC_Character.StaticInit) and the projectile registry
-        /// "cannon_1".."cannon_17" (indices 0..16).
+        /// Makes the shared cartoon effect (needed before NPC_Character.StaticInit).
         /// </summary>
         public static void LoadGameAssets()
         {
             cartoonEffect = CartoonEffect.Create(device);
-            projectileNames = new string[17];
-            for (int i = 0; i < projectileNames.Length; i++)
-            {
-                projectileNames[i] = "cannon_" + (i + 1);
-            }
         }
         public static Texture2D getTextureFromFilePath(string path)
         {

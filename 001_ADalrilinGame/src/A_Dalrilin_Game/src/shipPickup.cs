@@ -94,6 +94,7 @@ namespace A_Dalrilin_Game
             PROJECTION = projection;
         }
         int LastRemoveIndex = -1;
+        Vector3 LastRemovePosition;
 
         public shipPickUp()
         {
@@ -144,6 +145,7 @@ namespace A_Dalrilin_Game
                 if (Grid.TileModelCollision(ref ship, items[i].Tile))
                 {
                     LastRemoveIndex = i;
+                    LastRemovePosition = items[i].Position;
 
                     //register pickup for achievement
                     TrophiesScreen.incrementPickUpCollected();
@@ -195,7 +197,7 @@ namespace A_Dalrilin_Game
             }
 
             //reset particle effect
-            if (LastRemoveIndex != -1 && CollisionParticle.Update(elapsedTime, items[LastRemoveIndex].Position))
+            if (LastRemoveIndex != -1 && CollisionParticle.Update(elapsedTime, LastRemovePosition))
             {
                 LastRemoveIndex = -1;
             }
