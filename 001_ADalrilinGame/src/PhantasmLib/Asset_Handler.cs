@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -16,7 +17,16 @@ namespace PhantasmLib
             device = graphicsDevice;
             content = contentManager;
         }
-        public static void LoadGameAssets() { }
+        // the projectile registry: "cannon_1".."cannon_17" at indices 0..16
+        static string[] projectileNames = Enumerable.Range(1, 17).Select(i => "cannon_" + i).ToArray();
+
+        /// <summary>
+        /// Makes the shared cartoon effect (needed before NPC_Character.StaticInit).
+        /// </summary>
+        public static void LoadGameAssets()
+        {
+            cartoonEffect = CartoonEffect.Create(device);
+        }
         public static Texture2D getTextureFromFilePath(string path)
         {
             string name = path.Replace('\\', '/');
@@ -40,7 +50,20 @@ namespace PhantasmLib
             }
             return texture;
         }
-        public static int getProjectileArrayIndex(string name) { return 0; }
-        public static int getParticleIndexFromName(string name) { return 0; }
+        /// <summary>
+        /// Index of a projectile by name; names outside the registry (a saved "cannon_0") give cannon_1's.
+        /// </summary>
+        public static int getProjectileArrayIndex(string name)
+        {
+            int index = System.Array.IndexOf(projectileNames, name);
+            return index < 0 ? 0 : index;
+        }
+        /// <summary>
+        /// Index of a named particle effect in the ParticleSystemSettings table, -1 if there is none.
+        /// </summary>
+        public static int getParticleIndexFromName(string name)
+        {
+            return ParticleSystemSettings.IndexOf(name);
+        }
     }
 }
