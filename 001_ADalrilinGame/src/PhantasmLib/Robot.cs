@@ -20,7 +20,6 @@ namespace PhantasmLib
         const float StopRange = 3;
         const float ReloadTime = 5f;
         const float RepathTime = 1f;
-        const float SplashTime = 0.6f;
         static readonly Vector3 NoImpact = new Vector3(100000f, -100000f, 100000f);
 
         static GraphicsDevice device;
@@ -40,7 +39,13 @@ namespace PhantasmLib
             public Vector3 position;
             public Vector3 target;
             public bool consumed;
-            public float age;
+        }
+
+        // the hit effect (particle effect "cannon_hit") where a projectile struck
+        class Splash
+        {
+            public Vector3 position;
+            public ParticleSystem effect;
         }
 
         public int externProjectileIndex;
@@ -64,7 +69,7 @@ namespace PhantasmLib
         bool shotPending;
         List<Projectile> projectiles = new List<Projectile>();
         List<Projectile> impacts = new List<Projectile>();
-        List<Projectile> splashes = new List<Projectile>();
+        List<Splash> splashes = new List<Splash>();
         float reload = (float)random.NextDouble() * ReloadTime;
         float repathTimer;
         // set by EnemyManager: chase and fire, its status effects, its tint and how far it has sunk
@@ -315,14 +320,7 @@ namespace PhantasmLib
         {
             animationTime += elapsed;
             impacts.Clear();
-            for (int i = splashes.Count - 1; i >= 0; i--)
-            {
-                splashes[i].age += elapsed;
-                if (splashes[i].age > SplashTime)
-                {
-                    splashes.RemoveAt(i);
-                }
-            }
+            splashes.RemoveAll(splash => splash.effect.Update(elapsed, splash.position));
             if (shotPending)
             {
                 shotPending = false;
@@ -504,7 +502,14 @@ namespace PhantasmLib
         void impact(Projectile shot)
         {
             impacts.Add(shot);
-            splashes.Add(shot);
+            int effect = Asset_Handler.getParticleIndexFromName("cannon_hit");
+            if (effect >= 0)
+            {
+                Splash splash = new Splash();
+                splash.position = shot.position;
+                splash.effect = new ParticleSystem(effect);
+                splashes.Add(splash);
+            }
         }
 
         /// <summary>Where a projectile of the given kind struck this frame; far away when none did.</summary>
@@ -609,14 +614,10 @@ namespace PhantasmLib
             {
                 return;
             }
-            foreach (Projectile splash in splashes)
+            foreach (Splash splash in splashes)
             {
-                drawImpact(splash.position, splash.age / SplashTime);
+                splash.effect.Draw();
             }
-        }
-
-        static void drawImpact(Vector3 where, float progress)
-        {
         }
 
         public void drawProjectiles()
