@@ -113,15 +113,15 @@ namespace Valmelor.Tests
             Assert.Equal("sand grass rock seabed", string.Join(" ", terrain.Texture_Red, terrain.Texture_Green, terrain.Texture_Blue, terrain.Texture_Alpha));
             Assert.Equal(61 * 61, terrain.vertices.Length);
             Assert.Equal(60 * 60 * 6, terrain.terrainIndices.Length);
-            Assert.Equal(new Vector3(300, terrain.vertices[61 * 61 - 1].Position.Y, 300), terrain.vertices[61 * 61 - 1].Position);
+            Assert.Equal(new Vector3(1200, terrain.vertices[61 * 61 - 1].Position.Y, 1200), terrain.vertices[61 * 61 - 1].Position);
 
             string[] grid = File.ReadAllLines(Path.Combine(levels, "Terrain_" + level + ".txt"));
-            Assert.Equal("60 60 5 0 0", grid[0]);
+            Assert.Equal("60 60 20 0 0", grid[0]);
             for (int row = 0; row < 60; row++)
             {
                 for (int col = 0; col < 60; col++)
                 {
-                    // vertex a*61+b sits at x = 5a, z = 5b
+                    // vertex a*61+b sits at x = 20a, z = 20b
                     float top = Math.Max(Math.Max(terrain.vertices[col * 61 + row].Position.Y, terrain.vertices[(col + 1) * 61 + row].Position.Y),
                         Math.Max(terrain.vertices[col * 61 + row + 1].Position.Y, terrain.vertices[(col + 1) * 61 + row + 1].Position.Y));
                     Assert.Equal(top > 0 ? '#' : '.', grid[1 + row][col]);

@@ -30,13 +30,13 @@ namespace A_Dalrilin_Game
             Vector3 first = Grid.getTilePosition(0);
             Vector3 last = Grid.getTilePosition(Grid.getNumberTiles() - 1);
             center = (first + last) / 2;
-            float size = Math.Max(Vector3.Distance(first, last), 100);
+            float size = Math.Max(Vector3.Distance(first, last), 400);
             Random random = new Random();
             for (int i = 0; i < Count; i++)
             {
                 angle[i] = MathHelper.TwoPi * i / Count;
                 radius[i] = size * (0.1f + 0.2f * (float)random.NextDouble());
-                height[i] = 10 + 6 * (float)random.NextDouble();
+                height[i] = 40 + 24 * (float)random.NextDouble();
                 speed[i] = (i % 2 == 0 ? 1 : -1) * (0.004f + 0.003f * (float)random.NextDouble());
             }
         }
@@ -52,7 +52,7 @@ namespace A_Dalrilin_Game
         {
             for (int i = 0; i < Count; i++)
             {
-                Vector3 position = center + new Vector3((float)Math.Cos(angle[i]) * radius[i], height[i] + (float)Math.Sin(angle[i] * 5) * 0.5f, (float)Math.Sin(angle[i]) * radius[i]);
+                Vector3 position = center + new Vector3((float)Math.Cos(angle[i]) * radius[i], height[i] + (float)Math.Sin(angle[i] * 5) * 2f, (float)Math.Sin(angle[i]) * radius[i]);
                 // fly along the circle (the model faces -Z), banked into the turn
                 float heading = -angle[i] + (speed[i] > 0 ? MathHelper.Pi : 0);
                 Matrix world = Matrix.CreateRotationZ(speed[i] > 0 ? 0.3f : -0.3f) * Matrix.CreateRotationY(heading) * Matrix.CreateTranslation(position);

@@ -29,7 +29,7 @@ namespace PhantasmLib
         {
             yaw += yawDelta;
             Vector3 arm = Vector3.Transform(offset, Matrix.CreateRotationY(yaw));
-            Position = lookAt + arm * (zoom / 15f);
+            Position = lookAt + arm * zoom;
             return Matrix.CreateLookAt(Position, lookAt, Vector3.Up);
         }
     }

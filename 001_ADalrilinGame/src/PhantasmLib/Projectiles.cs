@@ -19,8 +19,8 @@ namespace PhantasmLib
         {
             public string name;
             public float damage = 1;
-            public float speed = 40;
-            public float scale = 0.3f;
+            public float speed = 160;
+            public float scale = 1.2f;
             public Vector3 color = new Vector3(0.25f);
         }
 

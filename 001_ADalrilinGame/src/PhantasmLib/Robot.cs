@@ -162,14 +162,14 @@ namespace PhantasmLib
                 roll += animation.StartsWith("attackl") ? kick : animation.StartsWith("attackr") ? -kick : 0;
                 pitch += animation.StartsWith("attackf") ? kick : 0;
             }
-            float bob = 0.1f * (float)Math.Sin(t * 2f);
+            float bob = 0.4f * (float)Math.Sin(t * 2f);
             roll += 0.4f * sink;
-            return Matrix.CreateRotationZ(roll) * Matrix.CreateRotationX(pitch) * Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position + new Vector3(0, bob - sink, 0));
+            return Matrix.CreateRotationZ(roll) * Matrix.CreateRotationX(pitch) * Matrix.CreateRotationY(rotY) * Matrix.CreateTranslation(position + new Vector3(0, bob - 4 * sink, 0));
         }
 
         public BoundingBox getGlobalBoundingBox()
         {
-            float radius = 2f;
+            float radius = 8f;
             if (definition.model != null)
             {
                 radius = 0;
@@ -326,7 +326,7 @@ namespace PhantasmLib
                 shotPending = false;
                 Projectile shot = new Projectile();
                 shot.type = externProjectileIndex;
-                shot.position = position + new Vector3(0, 1, 0);
+                shot.position = position + new Vector3(0, 4, 0);
                 shot.target = target;
                 projectiles.Add(shot);
             }
@@ -576,10 +576,10 @@ namespace PhantasmLib
                 return;
             }
             Texture2D texture = healthBarType == HEALTHBAR_TEXTURETYPE.ENEMY ? healthBarEnemyTexture : healthBarTexture;
-            Vector3 above = position + new Vector3(0, getGlobalBoundingBox().Max.Y - position.Y + 1, 0);
+            Vector3 above = position + new Vector3(0, getGlobalBoundingBox().Max.Y - position.Y + 4, 0);
             float fill = health > 0 ? currentHealth / health : 0;
-            drawBillboard(texture, above, 4, 0.4f, 1, new Color(40, 40, 40, 160));
-            drawBillboard(texture, above, 4, 0.4f, fill, Color.White);
+            drawBillboard(texture, above, 16, 1.6f, 1, new Color(40, 40, 40, 160));
+            drawBillboard(texture, above, 16, 1.6f, fill, Color.White);
             device.DepthStencilState = DepthStencilState.Default;
             device.BlendState = BlendState.Opaque;
         }

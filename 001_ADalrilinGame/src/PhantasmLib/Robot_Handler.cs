@@ -19,7 +19,7 @@ namespace PhantasmLib
             public string name;
             public int modelID;
             public float maxHealth = 100;
-            public float speed = 10;
+            public float speed = 40;
             public string projectile = "cannon_1";
             public float damage = 10;
             public Model model;

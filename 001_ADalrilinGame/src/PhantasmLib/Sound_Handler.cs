@@ -35,7 +35,7 @@ namespace PhantasmLib
         {
             cues = ReadCueTable("Content/Sounds/Cues.txt");
             sounds.Clear();
-            SoundEffect.DistanceScale = 20;   // full volume within 20 units, fading beyond
+            SoundEffect.DistanceScale = 80;   // full volume within 80 units (4 tiles), fading beyond
             try
             {
                 foreach (string[] cue in cues.Values)
