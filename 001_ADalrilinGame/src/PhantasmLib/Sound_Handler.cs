@@ -35,7 +35,7 @@ namespace PhantasmLib
         {
             cues = ReadCueTable("Content/Sounds/Cues.txt");
             sounds.Clear();
-            SoundEffect.DistanceScale = 80;   // full volume within 80 units (4 tiles), fading beyond
+            SoundEffect.DistanceScale = 320;   // full volume within the camera's distance (16 tiles), fading beyond
             try
             {
                 foreach (string[] cue in cues.Values)
