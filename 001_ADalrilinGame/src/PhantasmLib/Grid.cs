@@ -296,6 +296,12 @@ namespace PhantasmLib
                 new VertexPositionTexture(centre + new Vector3(-h, 0, h), new Vector2(0, 1)),
                 new VertexPositionTexture(centre + new Vector3(h, 0, h), new Vector2(1, 1))
             };
+            DrawQuad(graphicsDevice, basicEffect, texture, quad, color, view, projection, DepthStencilState.DepthRead);
+        }
+
+        /// <summary>Draws a textured quad (a triangle strip of four corners) in the given colour.</summary>
+        internal static void DrawQuad(GraphicsDevice graphicsDevice, BasicEffect basicEffect, Texture2D texture, VertexPositionTexture[] quad, Color color, Matrix view, Matrix projection, DepthStencilState depthState)
+        {
             basicEffect.World = Matrix.Identity;
             basicEffect.View = view;
             basicEffect.Projection = projection;
@@ -306,7 +312,7 @@ namespace PhantasmLib
             basicEffect.DiffuseColor = color.ToVector3();
             basicEffect.Alpha = color.A / 255f;
             graphicsDevice.BlendState = BlendState.AlphaBlend;
-            graphicsDevice.DepthStencilState = DepthStencilState.DepthRead;
+            graphicsDevice.DepthStencilState = depthState;
             graphicsDevice.RasterizerState = RasterizerState.CullNone;
             basicEffect.CurrentTechnique.Passes[0].Apply();
             graphicsDevice.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);

@@ -642,22 +642,7 @@ namespace PhantasmLib
                 new VertexPositionTexture(left - up, new Vector2(0, 1)),
                 new VertexPositionTexture(right - up, new Vector2(fill, 1))
             };
-            effect.World = Matrix.Identity;
-            effect.View = VIEW;
-            effect.Projection = PROJECTION;
-            effect.LightingEnabled = false;
-            effect.VertexColorEnabled = false;
-            effect.TextureEnabled = true;
-            effect.Texture = texture;
-            effect.DiffuseColor = color.ToVector3();
-            effect.Alpha = color.A / 255f;
-            device.BlendState = BlendState.AlphaBlend;
-            device.DepthStencilState = DepthStencilState.Default;
-            device.RasterizerState = RasterizerState.CullNone;
-            effect.CurrentTechnique.Passes[0].Apply();
-            device.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);
-            effect.DiffuseColor = Vector3.One;
-            effect.Alpha = 1;
+            Grid.DrawQuad(device, effect, texture, quad, color, VIEW, PROJECTION, DepthStencilState.Default);
         }
     }
 }
