@@ -228,6 +228,7 @@ namespace A_Dalrilin_Game
         {
             int tmpVar = Robot_Handler.LoadLevelRobot("slam_01playership");
             player = new Robot(tmpVar, 2030, null, EnemyLookATType.PLAYER_SHIP, WorldID, 2030);
+            status = SHIPSTATUS.IDLE;
             LookAt = player.getPosition();
             pickUps = new shipPickUp();
 
@@ -300,6 +301,7 @@ namespace A_Dalrilin_Game
             int tmpVar = Robot_Handler.LoadLevelRobot("slam_01playership");
             int tmp = Int32.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             player = new Robot(tmpVar, tmp, null, EnemyLookATType.PLAYER_SHIP, WorldID, tmp);
+            status = SHIPSTATUS.IDLE;
             float currentHealth = float.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             LookAt = player.getPosition();
             pickUps = new shipPickUp();
