@@ -140,5 +140,52 @@ namespace Valmelor.Tests
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
         }
+        [Fact]
+        public void TrackedDockingQuestCompletesAtItsDockAndNotAnother()
+        {
+            SetUpLevel(0, Dock1);
+            Matrix transform = Matrix.Identity;
+            Quests.Initialize(ref transform);
+            Quests.AddQuest("The Navigator's Heir", 1);
+            Quests.currentQuest = 1;
+            GameStates state = GameStates.GAMEPLAY;
+            uint level = 1;
+            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            Assert.Equal(1, Quests.currentQuest);
+            SetUpLevel(0, Dock2);
+            Quests.questUpdate(SHIPSTATUS.MOVING, ref state, ref level, 0.02f);
+            Assert.Equal(1, Quests.currentQuest);
+            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            Assert.Equal(-1, Quests.currentQuest);
+            Assert.Equal(GameStates.DIALOGUE, state);
+            Assert.Equal(2, Dialogue_Handler.getQuestIndex());
+        }
+
+        [Fact]
+        public void SideQuestIsOfferedByItsOwnButtonAtItsDockOnly()
+        {
+            // quest 9 (dock 2 of zone 1) makes side quest 24 available at the tavern of dock 1, zone 0
+            SetUpLevel(1, Dock2);
+            Matrix transform = Matrix.Identity;
+            Quests.Initialize(ref transform);
+            Quests.currentQuest = 9;
+            GameStates state = GameStates.GAMEPLAY;
+            uint level = 2;
+            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            Assert.Equal(10, Dialogue_Handler.getQuestIndex());
+            state = GameStates.GAMEPLAY;
+            SetUpLevel(1, Dock1);
+            Assert.False(Quests.checkSideQuestAvailability());
+            Assert.False(Quests.checkSideQuestAvailability(false, ref state));
+            SetUpLevel(0, Dock1);
+            Assert.False(Quests.checkSideQuestAvailability(true, ref state));
+            Assert.Equal(GameStates.GAMEPLAY, state);
+            Assert.True(Quests.checkSideQuestAvailability());
+            Assert.True(Quests.checkSideQuestAvailability(false, ref state));
+            Assert.Equal(GameStates.DIALOGUE, state);
+            Assert.Equal(24, Dialogue_Handler.getQuestIndex());
+            Quests.AddQuest(Dialogue_Handler.getQuestTitle(), 24);
+            Assert.False(Quests.checkSideQuestAvailability());
+        }
     }
 }
