@@ -2548,7 +2548,7 @@ namespace A_Dalrilin_Game
                 spriteBatch.End();                
             }
 
-            if(Quests.checkSideQuestAvailability() == true)
+            if(Ports.isPlayerClose != -1 && Quests.checkSideQuestAvailability() == true)
             {               
                 basicEffect.World = Matrix.CreateScale(0.5f) * 
                                 Matrix.CreateBillboard(Ports.getCloseDockPosition(), 
