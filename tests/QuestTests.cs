@@ -81,13 +81,22 @@ namespace Valmelor.Tests
         [Fact]
         public void QuestEscortCompletesOnArrivalAndTheNextEscortStartsAfresh()
         {
-            SetUpLevel(0, Dock2);
+            SetUpLevel(0, Dock1);
             Merchant_Handler.Initialize(content, 0, true);
             Quests.currentQuest = 4;
             Merchant_Handler.AssignToQuest(1, 0, 2);
             Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
             Merchant_Handler.setHealth(-50f);
             int gold = PlayerShip.GoldCoins;
+            // at the dock it waits for the player (quest 24 tells its legs apart by the player's nearest dock)
+            for (int i = 0; i < 20000; i++)
+            {
+                Robot.staticUpdate(0.02f, Matrix.Identity);
+                Merchant_Handler.Update(true, false, 0.02f);
+            }
+            Assert.True(Ports.isPortClose(Merchant_Handler.getQuestMerchantTile(), 2));
+            Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+            PlayerShip.SetTile(Dock2 + 3);
             for (int i = 0; i < 100000 && Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN; i++)
             {
                 Robot.staticUpdate(0.02f, Matrix.Identity);
@@ -102,6 +111,15 @@ namespace Valmelor.Tests
             Assert.Equal(QUEST_STATUS.NONE, Merchant_Handler.getQuestState());
             Merchant_Handler.AssignToQuest(1, 0, 1);
             Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+            // a side quest's dialogue leaves no quest tracked: the arrival then frees the merchant for offers
+            Quests.currentQuest = -1;
+            PlayerShip.SetTile(Dock1 + 3);
+            for (int i = 0; i < 100000 && Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN; i++)
+            {
+                Robot.staticUpdate(0.02f, Matrix.Identity);
+                Merchant_Handler.Update(true, false, 0.02f);
+            }
+            Assert.Equal(QUEST_STATUS.NONE, Merchant_Handler.getQuestState());
         }
 
         [Fact]

@@ -99,7 +99,7 @@ namespace A_Dalrilin_Game
                     escort.setDestination(PlayerShip.getTile());
                 }
                 escort.UpdateQuestUndertaken(update, (uint)questDock);
-                if (destinationZone && Ports.isPortClose(escort.getTile(), (uint)questDock))
+                if (destinationZone && Ports.isPortClose(escort.getTile(), (uint)questDock) && escort.CheckIfInRangeWithPlayerShip())
                 {
                     int reward = escort.calculateReward();
                     PlayerShip.GoldCoins += reward;
@@ -152,7 +152,7 @@ namespace A_Dalrilin_Game
 
         public static QUEST_STATUS getQuestState()
         {
-            if (questState == QUEST_STATUS.COMPLETED && Quests.currentQuest != completedQuest)
+            if (questState == QUEST_STATUS.COMPLETED && (Quests.currentQuest != completedQuest || completedQuest == -1))
             {
                 questState = QUEST_STATUS.NONE;
             }
@@ -177,8 +177,9 @@ namespace A_Dalrilin_Game
             }
             if (state == QUEST_STATUS.CANCELLED && questState == QUEST_STATUS.UNDERTAKEN && merchants != null)
             {
-                // the escorted ship leaves: a fresh merchant takes its place
-                merchants[0] = new Merchant(merchantNames[0], 1);
+                // the escorted ship leaves: it turns up elsewhere as a fresh merchant
+                merchants[0].setTile(Grid.getRandomNonCollidingTile());
+                merchants[0].incrementHealth(1f);
             }
             questState = state;
         }

@@ -279,7 +279,9 @@ namespace A_Dalrilin_Game
                             else
                             {
                                 //Enable Quest
-                                currentQuest = questIndices[i];
+                                int newQuest = questIndices[i];
+                                questCleanUp();
+                                currentQuest = newQuest;
                                 QuestInitialize();
 
                                 //so player cannot use trophy
