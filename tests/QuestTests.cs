@@ -45,6 +45,26 @@ namespace Valmelor.Tests
             typeof(PlayerShip).GetField("player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, player);
         }
 
+        // a new game's quest log with `index` accepted and ticked, the player at `playerTile`
+        static void TrackQuest(short port, int playerTile, string title, int index)
+        {
+            SetUpLevel(port, playerTile);
+            Matrix transform = Matrix.Identity;
+            Quests.Initialize(ref transform);
+            Quests.AddQuest(title, index);
+            Quests.currentQuest = index;
+        }
+
+        // game frames of the escort; stops at the end of the escort if told to
+        static void SailEscort(int frames, bool untilDone)
+        {
+            for (int i = 0; i < frames && (!untilDone || Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN); i++)
+            {
+                Robot.staticUpdate(0.02f, Matrix.Identity);
+                Merchant_Handler.Update(true, false, 0.02f);
+            }
+        }
+
         static object Private(string field)
         {
             return typeof(Dialogue_Handler).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -89,19 +109,11 @@ namespace Valmelor.Tests
             Merchant_Handler.setHealth(-50f);
             int gold = PlayerShip.GoldCoins;
             // at the dock it waits for the player (quest 24 tells its legs apart by the player's nearest dock)
-            for (int i = 0; i < 20000; i++)
-            {
-                Robot.staticUpdate(0.02f, Matrix.Identity);
-                Merchant_Handler.Update(true, false, 0.02f);
-            }
+            SailEscort(20000, false);
             Assert.True(Ports.isPortClose(Merchant_Handler.getQuestMerchantTile(), 2));
             Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
             PlayerShip.SetTile(Dock2 + 3);
-            for (int i = 0; i < 100000 && Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN; i++)
-            {
-                Robot.staticUpdate(0.02f, Matrix.Identity);
-                Merchant_Handler.Update(true, false, 0.02f);
-            }
+            SailEscort(100000, true);
             Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
             Assert.Equal(gold + 50, PlayerShip.GoldCoins);
             // quests 6, 10 and 24 assign again on the frame they see COMPLETED
@@ -114,11 +126,7 @@ namespace Valmelor.Tests
             // a side quest's dialogue leaves no quest tracked: the arrival then frees the merchant for offers
             Quests.currentQuest = -1;
             PlayerShip.SetTile(Dock1 + 3);
-            for (int i = 0; i < 100000 && Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN; i++)
-            {
-                Robot.staticUpdate(0.02f, Matrix.Identity);
-                Merchant_Handler.Update(true, false, 0.02f);
-            }
+            SailEscort(100000, true);
             Assert.Equal(QUEST_STATUS.NONE, Merchant_Handler.getQuestState());
         }
 
@@ -143,11 +151,7 @@ namespace Valmelor.Tests
         [Fact]
         public void Quest27CompletesWithMoreThanTenBarrels()
         {
-            SetUpLevel(2, Dock2);
-            Matrix transform = Matrix.Identity;
-            Quests.Initialize(ref transform);
-            Quests.AddQuest("Lost Pages", 27);
-            Quests.currentQuest = 27;
+            TrackQuest(2, Dock2, "Lost Pages", 27);
             for (int i = 0; i < 11; i++)
             {
                 Quests.incrementBarrelsCollected();
@@ -158,14 +162,11 @@ namespace Valmelor.Tests
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
         }
+
         [Fact]
         public void TrackedDockingQuestCompletesAtItsDockAndNotAnother()
         {
-            SetUpLevel(0, Dock1);
-            Matrix transform = Matrix.Identity;
-            Quests.Initialize(ref transform);
-            Quests.AddQuest("The Navigator's Heir", 1);
-            Quests.currentQuest = 1;
+            TrackQuest(0, Dock1, "The Navigator's Heir", 1);
             GameStates state = GameStates.GAMEPLAY;
             uint level = 1;
             Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
