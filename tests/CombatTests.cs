@@ -143,11 +143,11 @@ namespace Valmelor.Tests
             EnemyManager.updateEnemyHealth(EnemyType.NONE, 0, -30.5f);
             EnemyManager.SetSlowlyDieRobots(Grid.getTilePosition(3), 1);
             string saved = Save();
-            Assert.Equal("2\n1\n1\nslam_02noah 3 150\nslam_01fairy 0 49.5\n", saved);
+            Assert.Equal("2\n0\n1\nslam_02noah 3 150\nslam_01fairy 0 49.5\n", saved);
             EnemyManager.StaticInit(false, false);
             StreamReader reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(saved)));
             EnemyManager.Load(ref reader, 0);
-            Assert.Equal(1, EnemyManager.getNumberOfEneKilled());
+            Assert.Equal(0, EnemyManager.getNumberOfEneKilled());
             Assert.Equal(saved, Save());
         }
 

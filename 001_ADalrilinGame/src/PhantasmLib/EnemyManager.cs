@@ -9,7 +9,8 @@ namespace PhantasmLib
     /// <summary>
     /// The zone's enemy ships: Robots from Robot_Handler definitions that chase and fire at the target update() is given,
     /// their health, kills, drops (LastKilledEnemyModelID) and status effects. A sunk enemy sinks out of sight, then goes.
-    /// Save format (also the zone files, created as three 0 lines): number of enemies, enemies killed in this zone,
+    /// Save format (also the zone files, created as three 0 lines): number of enemies, enemy respawn (0: nothing respawns
+    /// from a save; the kill count starts again with the level, so quest 29 counts only kills made after it is loaded),
     /// number of cursed (poisoned) enemies; then one line per enemy "definitionName tile health", the cursed ones first.
     /// </summary>
     public static class EnemyManager
@@ -207,7 +208,7 @@ namespace PhantasmLib
             int cursed = afloat.Count;
             afloat.AddRange(enemies.FindAll(enemy => !enemy.dead && !enemy.poisoned));
             sw.WriteLine(afloat.Count);
-            sw.WriteLine(killed);
+            sw.WriteLine(0);
             sw.WriteLine(cursed);
             foreach (Enemy enemy in afloat)
             {
@@ -219,7 +220,7 @@ namespace PhantasmLib
         {
             removeALLRobots();
             int count = int.Parse(sr.ReadLine().Trim(), CultureInfo.InvariantCulture);
-            killed = int.Parse(sr.ReadLine().Trim(), CultureInfo.InvariantCulture);
+            sr.ReadLine();
             int cursed = int.Parse(sr.ReadLine().Trim(), CultureInfo.InvariantCulture);
             for (int i = 0; i < count; i++)
             {
