@@ -55,6 +55,14 @@ namespace Valmelor.Tests
             Quests.currentQuest = index;
         }
 
+        // one gameplay frame of the quests with the ship in `status` in level `level`; the game state it leaves
+        static GameStates UpdateQuests(SHIPSTATUS status, uint level)
+        {
+            GameStates state = GameStates.GAMEPLAY;
+            Quests.questUpdate(status, ref state, ref level, 0.02f);
+            return state;
+        }
+
         // game frames of the escort; stops at the end of the escort if told to
         static void SailEscort(int frames, bool untilDone)
         {
@@ -156,9 +164,7 @@ namespace Valmelor.Tests
             {
                 Quests.incrementBarrelsCollected();
             }
-            GameStates state = GameStates.GAMEPLAY;
-            uint level = 3;
-            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED, 3);
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
         }
@@ -167,14 +173,12 @@ namespace Valmelor.Tests
         public void TrackedDockingQuestCompletesAtItsDockAndNotAnother()
         {
             TrackQuest(0, Dock1, "The Navigator's Heir", 1);
-            GameStates state = GameStates.GAMEPLAY;
-            uint level = 1;
-            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            UpdateQuests(SHIPSTATUS.DOCKED, 1);
             Assert.Equal(1, Quests.currentQuest);
             SetUpLevel(0, Dock2);
-            Quests.questUpdate(SHIPSTATUS.MOVING, ref state, ref level, 0.02f);
+            UpdateQuests(SHIPSTATUS.MOVING, 1);
             Assert.Equal(1, Quests.currentQuest);
-            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED, 1);
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
             Assert.Equal(2, Dialogue_Handler.getQuestIndex());
@@ -184,15 +188,10 @@ namespace Valmelor.Tests
         public void SideQuestIsOfferedByItsOwnButtonAtItsDockOnly()
         {
             // quest 9 (dock 2 of zone 1) makes side quest 24 available at the tavern of dock 1, zone 0
-            SetUpLevel(1, Dock2);
-            Matrix transform = Matrix.Identity;
-            Quests.Initialize(ref transform);
-            Quests.currentQuest = 9;
-            GameStates state = GameStates.GAMEPLAY;
-            uint level = 2;
-            Quests.questUpdate(SHIPSTATUS.DOCKED, ref state, ref level, 0.02f);
+            TrackQuest(1, Dock2, "Mikhael's Contract", 9);
+            UpdateQuests(SHIPSTATUS.DOCKED, 2);
             Assert.Equal(10, Dialogue_Handler.getQuestIndex());
-            state = GameStates.GAMEPLAY;
+            GameStates state = GameStates.GAMEPLAY;
             SetUpLevel(1, Dock1);
             Assert.False(Quests.checkSideQuestAvailability());
             Assert.False(Quests.checkSideQuestAvailability(false, ref state));
