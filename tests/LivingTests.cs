@@ -86,6 +86,8 @@ namespace Valmelor.Tests
             Sound_Handler.update(Vector3.Zero);
             Sound_Handler.Stop("Ambient_Docked", Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate, 1, SoundEmitterType.ambient);
             Sound_Handler.StopAll();
+            // the other tests play their cues with no sound loaded: a disposed Game shuts MonoGame's audio down
+            ((System.Collections.IDictionary)typeof(Sound_Handler).GetField("sounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         }
 
         [Fact]
