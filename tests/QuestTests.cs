@@ -175,7 +175,7 @@ namespace Valmelor.Tests
             TrackQuest(0, Dock1, "The Navigator's Heir", 1);
             UpdateQuests(SHIPSTATUS.DOCKED, 1);
             Assert.Equal(1, Quests.currentQuest);
-            SetUpLevel(0, Dock2);
+            PlayerShip.SetTile(Dock2);
             UpdateQuests(SHIPSTATUS.MOVING, 1);
             Assert.Equal(1, Quests.currentQuest);
             GameStates state = UpdateQuests(SHIPSTATUS.DOCKED, 1);
