@@ -456,7 +456,7 @@ namespace A_Dalrilin_Game
         {
             string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
             savePath = savePath + "/VALMELOR/Content/Saves";
-            string[] Dir = Directory.GetFiles(savePath, "Slot*.txt");
+            string[] Dir = Directory.GetFiles(savePath, "*.txt");
             string varName;
             string strVal;
             for (int i = 0; i < 7; ++i)
@@ -473,7 +473,7 @@ namespace A_Dalrilin_Game
                 varName = "text_Slot" + strVal;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
                 menu.setTextBoxTextID(varName, data);
-                menu.enableButton(0, int.TryParse(strVal, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out int slotNumber) ? slotNumber - 1 : -1);
+                menu.enableButton(0, int.Parse(strVal, System.Globalization.CultureInfo.InvariantCulture) - 1);
             }
             PhantasmLib.Menu_Manager.setIntVar2(-1);
         }
@@ -482,7 +482,7 @@ namespace A_Dalrilin_Game
         {
             string savePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
             savePath = savePath + "/VALMELOR/Content/Saves";
-            string[] Dir = Directory.GetFiles(savePath, "Slot*.txt");
+            string[] Dir = Directory.GetFiles(savePath, "*.txt");
             string varName;
             for (int i = 0; i < 7; ++i)
             {

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -10,16 +8,12 @@ namespace PhantasmLib
         public static Effect cartoonEffect;
         static ContentManager content;
         static GraphicsDevice device;
-        static Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
 
         public static void StaticInit(GraphicsDevice graphicsDevice, ContentManager contentManager, bool b)
         {
             device = graphicsDevice;
             content = contentManager;
         }
-        // the projectile registry: "cannon_1".."cannon_17" at indices 0..16
-        static string[] projectileNames = Enumerable.Range(1, 17).Select(i => "cannon_" + i).ToArray();
-
         /// <summary>
         /// Makes the shared cartoon effect (needed before NPC_Character.StaticInit).
         /// </summary>
@@ -42,21 +36,19 @@ namespace PhantasmLib
             {
                 name = name.Substring(0, name.Length - 4);
             }
-            Texture2D texture;
-            if (!textures.TryGetValue(name, out texture))
-            {
-                texture = content.Load<Texture2D>(name);
-                textures[name] = texture;
-            }
-            return texture;
+            return content.Load<Texture2D>(name);
         }
-        /// <summary>
-        /// Index of a projectile by name; names outside the registry (a saved "cannon_0") give cannon_1's.
-        /// </summary>
+        // the projectile registry: "cannon_1".."cannon_17" at indices 0..16; other names (a saved "cannon_0") give cannon_1's
         public static int getProjectileArrayIndex(string name)
         {
-            int index = System.Array.IndexOf(projectileNames, name);
-            return index < 0 ? 0 : index;
+            for (int i = 0; i < 17; i++)
+            {
+                if (name == "cannon_" + (i + 1))
+                {
+                    return i;
+                }
+            }
+            return 0;
         }
         /// <summary>
         /// Index of a named particle effect in the ParticleSystemSettings table, -1 if there is none.

@@ -15,7 +15,7 @@ namespace PhantasmLib
 
         public static void Initialize(string file)
         {
-            string path = file.Replace('\\', '/').Replace("/content/", "/Content/");
+            string path = file.Replace('\\', '/');
             string[] v = File.ReadAllText(path).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             int next = 0;
             int count = int.Parse(v[next++], CultureInfo.InvariantCulture);

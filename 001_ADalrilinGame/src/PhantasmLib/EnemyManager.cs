@@ -47,7 +47,6 @@ namespace PhantasmLib
         {
             removeALLRobots();
             drops.Clear();
-            killed = 0;
             killed10 = false;
             LastKilledEnemyModelID = -1;
         }

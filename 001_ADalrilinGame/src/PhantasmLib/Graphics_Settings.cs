@@ -39,22 +39,15 @@ namespace PhantasmLib
             {
                 return;
             }
-            try
-            {
-                string[] lines = File.ReadAllLines(path);
-                screenWidth = int.Parse(lines[0], CultureInfo.InvariantCulture);
-                screenHeight = int.Parse(lines[1], CultureInfo.InvariantCulture);
-                FullScreen = bool.Parse(lines[2]);
-                Bloom = bool.Parse(lines[3]);
-                BloomSetting = int.Parse(lines[4], CultureInfo.InvariantCulture);
-                VolumeBG = float.Parse(lines[5], CultureInfo.InvariantCulture);
-                VolumeForeground = float.Parse(lines[6], CultureInfo.InvariantCulture);
-                VolumeAmbient = float.Parse(lines[7], CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                // a damaged settings file leaves the values read so far
-            }
+            string[] lines = File.ReadAllLines(path);
+            screenWidth = int.Parse(lines[0], CultureInfo.InvariantCulture);
+            screenHeight = int.Parse(lines[1], CultureInfo.InvariantCulture);
+            FullScreen = bool.Parse(lines[2]);
+            Bloom = bool.Parse(lines[3]);
+            BloomSetting = int.Parse(lines[4], CultureInfo.InvariantCulture);
+            VolumeBG = float.Parse(lines[5], CultureInfo.InvariantCulture);
+            VolumeForeground = float.Parse(lines[6], CultureInfo.InvariantCulture);
+            VolumeAmbient = float.Parse(lines[7], CultureInfo.InvariantCulture);
         }
         public static void SaveSettings()
         {

@@ -18,10 +18,10 @@ namespace PhantasmLib
         class Kind
         {
             public string name;
-            public float damage = 1;
-            public float speed = 160;
-            public float scale = 1.2f;
-            public Vector3 color = new Vector3(0.25f);
+            public float damage;
+            public float speed;
+            public float scale;
+            public Vector3 color;
         }
 
         static List<Kind> kinds = new List<Kind>();
@@ -65,10 +65,9 @@ namespace PhantasmLib
             PROJECTION = projection;
         }
 
-        // an index outside the table (no data loaded, a saved "cannon_0") gets the defaults
         static Kind getKind(int index)
         {
-            return index >= 0 && index < kinds.Count ? kinds[index] : new Kind();
+            return kinds[index];
         }
 
         internal static float getDamage(int index)

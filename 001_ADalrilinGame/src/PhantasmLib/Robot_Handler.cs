@@ -18,10 +18,10 @@ namespace PhantasmLib
         {
             public string name;
             public int modelID;
-            public float maxHealth = 100;
-            public float speed = 40;
-            public string projectile = "cannon_1";
-            public float damage = 10;
+            public float maxHealth;
+            public float speed;
+            public string projectile;
+            public float damage;
             public Model model;
             public Texture2D texture;
         }
@@ -68,13 +68,8 @@ namespace PhantasmLib
             return index;
         }
 
-        /// <summary>The definition at index; defaults when the index is unknown.</summary>
         internal static Definition getDefinition(int index)
         {
-            if (index < 0 || index >= definitions.Count)
-            {
-                return new Definition();
-            }
             return definitions[index];
         }
     }

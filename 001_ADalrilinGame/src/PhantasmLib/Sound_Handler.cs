@@ -36,22 +36,15 @@ namespace PhantasmLib
             cues = ReadCueTable("Content/Sounds/Cues.txt");
             sounds.Clear();
             SoundEffect.DistanceScale = 320;   // full volume within the camera's distance (16 tiles), fading beyond
-            try
+            foreach (string[] cue in cues.Values)
             {
-                foreach (string[] cue in cues.Values)
+                if (!sounds.ContainsKey(cue[1]))
                 {
-                    if (!sounds.ContainsKey(cue[1]))
+                    using (Stream stream = File.OpenRead("Content/" + cue[1]))
                     {
-                        using (Stream stream = File.OpenRead("Content/" + cue[1]))
-                        {
-                            sounds[cue[1]] = SoundEffect.FromStream(stream);
-                        }
+                        sounds[cue[1]] = SoundEffect.FromStream(stream);
                     }
                 }
-            }
-            catch (NoAudioHardwareException)
-            {
-                sounds.Clear();   // no sound device: every cue stays silent
             }
         }
         // cue name -> { category, file }

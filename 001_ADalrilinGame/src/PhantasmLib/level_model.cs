@@ -4,14 +4,13 @@ using Microsoft.Xna.Framework.Graphics;
 namespace PhantasmLib
 {
     /// <summary>
-    /// The level's shared drawing state (device, view, projection, time) that Levels_Manager draws with.
+    /// The level's shared drawing state (device, view, projection) that Levels_Manager draws with.
     /// </summary>
     public static class level_model
     {
         internal static GraphicsDevice device;
         internal static Matrix VIEW = Matrix.Identity;
         internal static Matrix PROJECTION = Matrix.Identity;
-        internal static float time;
 
         public static void staticInit(GraphicsDevice graphicsDevice, ref Matrix projection)
         {
@@ -22,7 +21,6 @@ namespace PhantasmLib
         public static void update(Matrix view, float totalSeconds)
         {
             VIEW = view;
-            time = totalSeconds;
         }
 
         public static void setProjection(ref Matrix projection)

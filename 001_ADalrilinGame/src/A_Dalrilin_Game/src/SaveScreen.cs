@@ -33,7 +33,7 @@ namespace A_Dalrilin_Game
         private static void ReInit()
         {
             string DIR = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + "/VALMELOR/Content/Saves";
-            string[] filePaths = Directory.GetFiles(DIR, "Slot*.txt");
+            string[] filePaths = Directory.GetFiles(DIR, "*.txt");
 
             string buttonID;
             string Text;

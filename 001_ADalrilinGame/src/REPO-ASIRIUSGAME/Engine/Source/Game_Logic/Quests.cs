@@ -1560,7 +1560,8 @@ namespace A_Dalrilin_Game
 
                 case 25:
                     if (status == SHIPSTATUS.DOCKED && Ports.getNearestDockIndex() == 2 && Ports.getCurrentPortID() == 2
-                        && Inventory.getCount(TRADE_ITEM.beads) >= 1 && Inventory.getCount(TRADE_ITEM.papyrus) >= 1 && Inventory.getCount(TRADE_ITEM.ivory) >= 1)
+                        && Inventory.getCount(TRADE_ITEM.beads) >= 1 && Inventory.getCount(TRADE_ITEM.papyrus) >= 1 && Inventory.getCount(TRADE_ITEM.ivory) >= 1
+                        && Inventory.getCount(TRADE_ITEM.myrrh) >= 1)
                     {
                         Dialogue_Handler.StaticIntialization("\\Quest\\25_f");
                         gameState = GameStates.MerchanntGuildVisitor;
@@ -1568,6 +1569,7 @@ namespace A_Dalrilin_Game
                         Inventory.SellItems(TRADE_ITEM.beads, 1, 0);
                         Inventory.SellItems(TRADE_ITEM.papyrus, 1, 0);
                         Inventory.SellItems(TRADE_ITEM.ivory, 1, 0);
+                        Inventory.SellItems(TRADE_ITEM.myrrh, 1, 0);
                         PlayerShip.GoldCoins = PlayerShip.GoldCoins + 20000;
                         PlayerShip.XP += 35;
                         PlayerShip.setMessage("+20000 Gold", 1);
