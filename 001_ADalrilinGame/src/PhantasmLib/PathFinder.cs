@@ -26,13 +26,26 @@ namespace PhantasmLib
             {
                 cost[i] = float.MaxValue;
             }
-            PriorityQueue<int, float> open = new PriorityQueue<int, float>();
+            // open tiles and their scores; the first lowest score is taken next
+            List<int> open = new List<int>();
+            List<float> score = new List<float>();
             cost[start] = 0;
             parent[start] = -1;
-            open.Enqueue(start, Grid.Distance(start, goal));
+            open.Add(start);
+            score.Add(Grid.Distance(start, goal));
             while (open.Count > 0)
             {
-                int tile = open.Dequeue();
+                int best = 0;
+                for (int i = 1; i < open.Count; i++)
+                {
+                    if (score[i] < score[best])
+                    {
+                        best = i;
+                    }
+                }
+                int tile = open[best];
+                open.RemoveAt(best);
+                score.RemoveAt(best);
                 if (tile == goal)
                 {
                     List<int> path = new List<int>();
@@ -55,7 +68,8 @@ namespace PhantasmLib
                     {
                         cost[next] = nextCost;
                         parent[next] = tile;
-                        open.Enqueue(next, nextCost + Grid.Distance(next, goal));
+                        open.Add(next);
+                        score.Add(nextCost + Grid.Distance(next, goal));
                     }
                 }
             }
