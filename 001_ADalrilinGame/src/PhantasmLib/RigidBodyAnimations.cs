@@ -5,13 +5,15 @@ using Microsoft.Xna.Framework;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// A character's bone animations, read from a text file:
-    /// the animation count A; per animation a line "speed frames" (speed: curve units the character walks per
-    /// frame) followed by one line per frame holding six numbers per bone, "rx ry rz tx ty tz" (rotation in
-    /// degrees, then translation); last, one line of the same shape with each bone's initial transform.
-    /// Bones missing from a line get zero; extra bones in the file are ignored.
-    /// </summary>
+    // one animation's bone rotations and translations, [frame][bone]
+    public struct AnimationFrames
+    {
+        public Vector3[][] Rotations;
+        public Vector3[][] Translations;
+    }
+
+    // a character's bone animations: the count; per animation "speed frames", then a line a frame of
+    // "rx ry rz tx ty tz" per bone (degrees); last, a line of the same shape with the initial transforms
     public class RigidBodyAnimations
     {
         float[] speeds;
@@ -75,9 +77,12 @@ namespace PhantasmLib
         {
             return speeds.Length;
         }
-        public (Vector3[][] Rotations, Vector3[][] Translations) getAnimation(int index)
+        public AnimationFrames getAnimation(int index)
         {
-            return (rotations[index], translations[index]);
+            AnimationFrames animation = new AnimationFrames();
+            animation.Rotations = rotations[index];
+            animation.Translations = translations[index];
+            return animation;
         }
         public float getMovementSpeed(int index)
         {

@@ -2,10 +2,7 @@ using Microsoft.Xna.Framework;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// Plays a RigidBodyAnimations animation one frame per update(); AnimEndFlag[0] turns true once its last
-    /// frame has been shown (the last frame is then held).
-    /// </summary>
+    // plays an animation a frame an update(); AnimEndFlag[0] is set at its last frame, which is then held
     public class StaticModelAnimator
     {
         public bool[] AnimEndFlag;
@@ -21,7 +18,7 @@ namespace PhantasmLib
             rotations = new Vector3[numBones];
             translations = new Vector3[numBones];
         }
-        public void startAnimation((Vector3[][] Rotations, Vector3[][] Translations) animation)
+        public void startAnimation(AnimationFrames animation)
         {
             frameRotations = animation.Rotations;
             frameTranslations = animation.Translations;
