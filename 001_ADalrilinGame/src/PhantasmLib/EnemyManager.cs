@@ -6,13 +6,8 @@ using Microsoft.Xna.Framework;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The zone's enemy ships: Robots from Robot_Handler definitions that chase and fire at the target update() is given,
-    /// their health, kills, drops (LastKilledEnemyModelID) and status effects. A sunk enemy sinks out of sight, then goes.
-    /// Save format (also the zone files, created as three 0 lines): number of enemies, enemy respawn (0: nothing respawns
-    /// from a save; the kill count starts again with the level, so quest 29 counts only kills made after it is loaded),
-    /// number of cursed (poisoned) enemies; then one line per enemy "definitionName tile health", the cursed ones first.
-    /// </summary>
+    // the zone's enemy ships: their health, kills, drops and status effects
+    // save (and zone file): enemy count, respawn (0), cursed count, then "definitionName tile health" a line, cursed first
     public static class EnemyManager
     {
         const float SinkTime = 3f;
@@ -75,10 +70,26 @@ namespace PhantasmLib
                 }
                 enemy.robot.frozen = enemy.frozen > 0;
                 enemy.robot.blind = enemy.blind > 0;
-                enemy.robot.tint = enemy.frozen > 0 ? new Vector3(0.5f, 0.8f, 1f)
-                    : enemy.blind > 0 ? new Vector3(0.35f)
-                    : enemy.fighting > 0 ? new Vector3(0.8f, 0.4f, 1f)
-                    : enemy.poisoned ? new Vector3(0.5f, 1f, 0.4f) : Vector3.One;
+                if (enemy.frozen > 0)
+                {
+                    enemy.robot.tint = new Vector3(0.5f, 0.8f, 1f);
+                }
+                else if (enemy.blind > 0)
+                {
+                    enemy.robot.tint = new Vector3(0.35f);
+                }
+                else if (enemy.fighting > 0)
+                {
+                    enemy.robot.tint = new Vector3(0.8f, 0.4f, 1f);
+                }
+                else if (enemy.poisoned)
+                {
+                    enemy.robot.tint = new Vector3(0.5f, 1f, 0.4f);
+                }
+                else
+                {
+                    enemy.robot.tint = Vector3.One;
+                }
             }
         }
 
@@ -203,9 +214,21 @@ namespace PhantasmLib
 
         public static void Save(ref StreamWriter sw)
         {
-            List<Enemy> afloat = enemies.FindAll(enemy => !enemy.dead && enemy.poisoned);
+            List<Enemy> afloat = new List<Enemy>();
+            List<Enemy> healthy = new List<Enemy>();
+            foreach (Enemy enemy in living())
+            {
+                if (enemy.poisoned)
+                {
+                    afloat.Add(enemy);
+                }
+                else
+                {
+                    healthy.Add(enemy);
+                }
+            }
             int cursed = afloat.Count;
-            afloat.AddRange(enemies.FindAll(enemy => !enemy.dead && !enemy.poisoned));
+            afloat.AddRange(healthy);
             sw.WriteLine(afloat.Count);
             sw.WriteLine(0);
             sw.WriteLine(cursed);
@@ -260,12 +283,20 @@ namespace PhantasmLib
 
         public static int getNumberofRobots(int modelID)
         {
-            return enemies.FindAll(enemy => !enemy.dead && enemy.modelID == modelID).Count;
+            int count = 0;
+            foreach (Enemy enemy in enemies)
+            {
+                if (!enemy.dead && enemy.modelID == modelID)
+                {
+                    count++;
+                }
+            }
+            return count;
         }
 
         public static int getNumberOfEnemies()
         {
-            return enemies.FindAll(enemy => !enemy.dead).Count;
+            return living().Count;
         }
 
         public static int getNumberOfEneKilled()
@@ -300,14 +331,44 @@ namespace PhantasmLib
 
         static List<Enemy> within(Vector3 position, float radius)
         {
-            return enemies.FindAll(enemy => !enemy.dead && Vector3.Distance(enemy.robot.getPosition(), position) <= radius);
+            List<Enemy> near = new List<Enemy>();
+            foreach (Enemy enemy in living())
+            {
+                if (Vector3.Distance(enemy.robot.getPosition(), position) <= radius)
+                {
+                    near.Add(enemy);
+                }
+            }
+            return near;
+        }
+
+        static List<Enemy> living()
+        {
+            List<Enemy> alive = new List<Enemy>();
+            foreach (Enemy enemy in enemies)
+            {
+                if (!enemy.dead)
+                {
+                    alive.Add(enemy);
+                }
+            }
+            return alive;
         }
 
         /// <summary>Model IDs of the enemies within the radius, null when there are none.</summary>
         public static int[] getEnemiesInRange(Vector3 position, float radius)
         {
             List<Enemy> near = within(position, radius);
-            return near.Count == 0 ? null : near.ConvertAll(enemy => enemy.modelID).ToArray();
+            if (near.Count == 0)
+            {
+                return null;
+            }
+            int[] ids = new int[near.Count];
+            for (int i = 0; i < near.Count; i++)
+            {
+                ids[i] = near[i].modelID;
+            }
+            return ids;
         }
 
         public static void updateEnemyHealthDistanceFromCollision(Vector3 position, float radius, float delta)
@@ -356,7 +417,7 @@ namespace PhantasmLib
 
         public static void KillRandomEnemies(int count)
         {
-            List<Enemy> alive = enemies.FindAll(enemy => !enemy.dead);
+            List<Enemy> alive = living();
             for (int i = 0; i < count && alive.Count > 0; i++)
             {
                 Enemy victim = alive[random.Next(alive.Count)];

@@ -4,10 +4,7 @@ using TerrainPipline;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The four levels Terrain_1..4: loads the current one's terrain (Levels/Terrain_N, built by the
-    /// terrain pipeline) with its red-channel texture (Levels/Textures/&lt;name&gt;) and draws it lit.
-    /// </summary>
+    // loads and draws the current level's terrain (Levels/Terrain_N) with its red-channel texture
     public class Levels_Manager
     {
         public int currentLevel;
@@ -30,13 +27,22 @@ namespace PhantasmLib
             GraphicsDevice device = level_model.device;
             terrainOutput terrain = Robot_Handler.content.Load<terrainOutput>("Levels/" + name);
             texture = Robot_Handler.content.Load<Texture2D>("Levels/Textures/" + terrain.Texture_Red);
-            vertices?.Dispose();
-            indices?.Dispose();
+            if (vertices != null)
+            {
+                vertices.Dispose();
+            }
+            if (indices != null)
+            {
+                indices.Dispose();
+            }
             vertices = new VertexBuffer(device, VertexMultitextured.VertexDeclaration, terrain.vertices.Length, BufferUsage.WriteOnly);
             vertices.SetData(terrain.vertices);
             indices = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits, terrain.terrainIndices.Length, BufferUsage.WriteOnly);
             indices.SetData(terrain.terrainIndices);
-            effect = effect ?? new BasicEffect(device);
+            if (effect == null)
+            {
+                effect = new BasicEffect(device);
+            }
         }
 
         public string getName() { return name; }

@@ -9,18 +9,8 @@ using Microsoft.Xna.Framework.Input;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// Menus read from Content/Menu/&lt;menu name&gt;.txt, one element a line, fields split by '|',
-    /// '#' starts a comment line. Coordinates are in the 1280x720 design space.
-    ///   kind|key|x|y|w|h|text|action
-    ///   background|-|x|y|w|h|title[|light]  (light: parchment background, dark text)
-    ///   button|group|x|y|w|h|text|action      (index = order within its group)
-    ///   text|id|x|y|w|h|text                  (id "-" for a plain label)
-    /// Actions, several joined by ';' (Update returns the last result that is not "NULL"):
-    ///   close, open:menu (overlay), switch:menu (new root), item:menu (overlay, its "name" = button text),
-    ///   return:string, int1:n, int2:n, level:n, string1:s, add:id:n, max:id, buy, sell,
-    ///   setting:res|full|bloom|preset|bg|fx|amb:step, apply.
-    /// </summary>
+    // menus from Content/Menu/<name>.txt, one element a line "kind|key|x|y|w|h|text|action" (1280x720 design space);
+    // kind background, button (key: group) or text (key: id); actions joined by ';' (see DoAction)
     public class Menu_Manager
     {
         static int intVar1 = -1;
@@ -137,7 +127,11 @@ namespace PhantasmLib
 
         Menu Top()
         {
-            return overlay ?? menu0;
+            if (overlay != null)
+            {
+                return overlay;
+            }
+            return menu0;
         }
 
         Element FindButton(int group, int index)
@@ -312,7 +306,15 @@ namespace PhantasmLib
                     setTextBoxTextID("bloom_preset", ((int.Parse(getTextBoxTextID("bloom_preset"), CultureInfo.InvariantCulture) + step + 8) % 8).ToString(CultureInfo.InvariantCulture));
                     break;
                 default:
-                    string vol = which == "bg" ? "volume_bg" : which == "fx" ? "volume_fx" : "volume_amb";
+                    string vol = "volume_amb";
+                    if (which == "bg")
+                    {
+                        vol = "volume_bg";
+                    }
+                    else if (which == "fx")
+                    {
+                        vol = "volume_fx";
+                    }
                     setTextBoxTextID(vol, MathHelper.Clamp(int.Parse(getTextBoxTextID(vol), CultureInfo.InvariantCulture) + step, 0, 100).ToString(CultureInfo.InvariantCulture));
                     break;
             }

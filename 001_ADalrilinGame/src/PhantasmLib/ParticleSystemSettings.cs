@@ -6,13 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The named particle effects, read from Content/Particles/Particles.txt: one effect a line,
-    /// "name burst rate life spread rise startSize endSize r g b" ('#' starts a comment line).
-    /// burst: particles a one-shot emits at once (0 = a continuous emitter); rate: particles a second of a
-    /// continuous emitter; life: seconds a particle lives; spread: random sideways speed; rise: upward speed
-    /// (world units a second); startSize, endSize: quad size in world units; r g b: colour 0..255.
-    /// </summary>
+    // particle effects from Content/Particles/Particles.txt, one a line "name burst rate life spread rise startSize endSize r g b"
+    // (burst 0: a continuous emitter of rate particles a second)
     public static class ParticleSystemSettings
     {
         internal struct Definition
@@ -56,7 +51,14 @@ namespace PhantasmLib
 
         internal static int IndexOf(string name)
         {
-            return Definitions.FindIndex(d => d.Name == name);
+            for (int i = 0; i < Definitions.Count; i++)
+            {
+                if (Definitions[i].Name == name)
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
     }
 }

@@ -6,11 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// A ship on the Grid: sails a path tile to tile, turns, plays its named animations ("idle" and "move" loop,
-    /// "attack*" play once and end), fires its projectile at a target and keeps its health.
-    /// Forward is -Z turned by the root rotation. A robot the EnemyManager runs (hunting) chases its target and fires in range.
-    /// </summary>
+    // a ship on the Grid: sails its path, plays its animations, fires its projectiles and keeps its health
     public class Robot
     {
         const float AttackDuration = 1f;
@@ -159,7 +155,14 @@ namespace PhantasmLib
             else if (animation.StartsWith("attack"))
             {
                 float kick = 0.12f * (float)Math.Sin(Math.Min(t / AttackDuration, 1f) * MathHelper.Pi);
-                roll += animation.StartsWith("attackl") ? kick : animation.StartsWith("attackr") ? -kick : 0;
+                if (animation.StartsWith("attackl"))
+                {
+                    roll += kick;
+                }
+                else if (animation.StartsWith("attackr"))
+                {
+                    roll -= kick;
+                }
                 pitch += animation.StartsWith("attackf") ? kick : 0;
             }
             float bob = 0.4f * (float)Math.Sin(t * 2f);
@@ -320,7 +323,13 @@ namespace PhantasmLib
         {
             animationTime += elapsed;
             impacts.Clear();
-            splashes.RemoveAll(splash => splash.effect.Update(elapsed, splash.position));
+            foreach (Splash splash in splashes.ToArray())
+            {
+                if (splash.effect.Update(elapsed, splash.position))
+                {
+                    splashes.Remove(splash);
+                }
+            }
             if (shotPending)
             {
                 shotPending = false;
@@ -403,10 +412,10 @@ namespace PhantasmLib
 
         public void calculatePath()
         {
-            List<int> found = PathFinder.FindPath(tile, destinationTile);
-            path = found ?? new List<int>();
-            if (found == null)
+            path = PathFinder.FindPath(tile, destinationTile);
+            if (path == null)
             {
+                path = new List<int>();
                 destinationTile = -1;
             }
         }
@@ -470,7 +479,18 @@ namespace PhantasmLib
         // Projectiles: flying ones, and this frame's impacts (one that landed on its target may still hit a box this frame)
         public bool hasProjectiles()
         {
-            return projectiles.Count > 0 || impacts.Exists(shot => !shot.consumed);
+            if (projectiles.Count > 0)
+            {
+                return true;
+            }
+            foreach (Projectile shot in impacts)
+            {
+                if (!shot.consumed)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>Damage of a projectile inside the box (consumed: it hits once), 0 when none hits.</summary>

@@ -7,11 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// Ship definitions from Content/Robots/Robots.txt, one a line:
-    /// "name modelID maxHP speed projectile damage" ('#' starts a comment line).
-    /// Models are Robots/Models/&lt;name&gt; with the texture Robots/Textures/&lt;name&gt;_d, loaded on first use.
-    /// </summary>
+    // ship definitions from Content/Robots/Robots.txt, one a line "name modelID maxHP speed projectile damage"
     public static class Robot_Handler
     {
         internal class Definition
@@ -59,7 +55,15 @@ namespace PhantasmLib
         /// <summary>Index of the named definition, its model loaded; -1 when unknown.</summary>
         public static int LoadLevelRobot(string name)
         {
-            int index = definitions.FindIndex(d => d.name == name);
+            int index = -1;
+            for (int i = 0; i < definitions.Count; i++)
+            {
+                if (definitions[i].name == name)
+                {
+                    index = i;
+                    break;
+                }
+            }
             if (index != -1 && content != null && definitions[index].model == null)
             {
                 definitions[index].model = content.Load<Model>("Robots/Models/" + name);

@@ -7,12 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// Plays the game's cues with MonoGame's audio. Content/Sounds/Cues.txt maps each cue, one a line, as
-    /// "category file cue name": category bg (music), fx (effects) or amb (ambience; bg and amb loop), file a
-    /// WAV under Content/. The 4-argument Play places the sound at its position against the listener given to
-    /// update(); player and ambient emitters sound at the listener. Cues missing from the table are ignored.
-    /// </summary>
+    // plays the cues of Content/Sounds/Cues.txt, one a line "category file cue name" (category bg, fx or amb; bg and amb loop)
     public static class Sound_Handler
     {
         class Playing
@@ -53,7 +48,7 @@ namespace PhantasmLib
             Dictionary<string, string[]> table = new Dictionary<string, string[]>();
             foreach (string line in File.ReadAllLines(file))
             {
-                string[] v = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                string[] v = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
                 if (v.Length == 3)
                 {
                     table[v[2]] = new string[] { v[0], v[1] };
@@ -81,7 +76,16 @@ namespace PhantasmLib
         }
         static float VolumeOf(string category)
         {
-            return MathHelper.Clamp(category == "bg" ? backgroundVolume : category == "amb" ? ambientVolume : fxVolume, 0, 1);
+            float volume = fxVolume;
+            if (category == "bg")
+            {
+                volume = backgroundVolume;
+            }
+            else if (category == "amb")
+            {
+                volume = ambientVolume;
+            }
+            return MathHelper.Clamp(volume, 0, 1);
         }
         static void ApplyVolumes()
         {
@@ -108,7 +112,10 @@ namespace PhantasmLib
         }
         public static void StopAll()
         {
-            Stop(p => true);
+            for (int i = playing.Count - 1; i >= 0; i--)
+            {
+                Stop(i);
+            }
         }
         public static void PauseAll()
         {
@@ -132,7 +139,13 @@ namespace PhantasmLib
         }
         public static void stopALLBackgroundSounds()
         {
-            Stop(p => p.Category == "bg");
+            for (int i = playing.Count - 1; i >= 0; i--)
+            {
+                if (playing[i].Category == "bg")
+                {
+                    Stop(i);
+                }
+            }
         }
         public static void Play(string cue, SoundEmitterType type)
         {
@@ -151,19 +164,19 @@ namespace PhantasmLib
         // stops every instance of the cue, whatever emitter it was played with
         public static void Stop(string cue, AudioStopOptions options, int worldID, SoundEmitterType type)
         {
-            Stop(p => p.Cue == cue);
-        }
-        static void Stop(Predicate<Playing> match)
-        {
             for (int i = playing.Count - 1; i >= 0; i--)
             {
-                if (match(playing[i]))
+                if (playing[i].Cue == cue)
                 {
-                    playing[i].Instance.Stop();
-                    playing[i].Instance.Dispose();
-                    playing.RemoveAt(i);
+                    Stop(i);
                 }
             }
+        }
+        static void Stop(int i)
+        {
+            playing[i].Instance.Stop();
+            playing[i].Instance.Dispose();
+            playing.RemoveAt(i);
         }
         static void Start(string cue, AudioEmitter emitter)
         {
