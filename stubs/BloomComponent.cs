@@ -1,6 +1,4 @@
-// Stand-in for the XNA Bloom sample's BloomComponent (its HLSL shaders cannot be compiled here):
-// draws the scene into a render target, keeps what is brighter than the threshold, blurs it by
-// down-sampling with SpriteBatch and lays the blurred copy over the scene by the settings' intensities.
+// Stand-in for the XNA Bloom sample's BloomComponent (its HLSL shaders cannot be compiled here), blurring with SpriteBatch
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

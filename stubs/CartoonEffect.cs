@@ -1,9 +1,4 @@
-// Stand-in for the game's HLSL cartoon effect (Asset_Handler.cartoonEffect, drawn by Npc_Character.cs):
-// MonoGame's effect compiler needs Windows, so the effect is written here as GLSL and packed into
-// MonoGame's MGFX v10 OpenGL bytes (shared/notes/mgfx-format.md), loaded with new Effect(device, bytes).
-// Techniques "DirectionalLight" (texture lit by ambient + banded N.L) and "CreateShadowMap" (z/w depth);
-// parameters World, View, Projection, LightViewProj, lightEnable, amb, enableTextureScroll, lightDir1,
-// lightColor1, Texture.
+// Stand-in for the game's HLSL cartoon effect (MonoGame's effect compiler needs Windows): GLSL packed as MGFX bytes
 using System.IO;
 using System.Text;
 using Microsoft.Xna.Framework.Graphics;

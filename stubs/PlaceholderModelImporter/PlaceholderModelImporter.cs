@@ -1,7 +1,5 @@
-// Stand-in for MonoGame's model importers (FBX/X need a native Assimp that does not load here), for the
-// content build only: imports a tiny text file (.box: one line "x y z", the box's half sizes; lines
-// starting with '#' are comments) as a single textured box (positions, normals, texture coordinates),
-// one mesh "box" that is its own root bone, for the stock ModelProcessor.
+// Stand-in for MonoGame's FBX/X importers (native Assimp does not load here): a .box file, one line "x y z"
+// of half sizes, becomes a textured box
 using System;
 using System.Globalization;
 using System.IO;

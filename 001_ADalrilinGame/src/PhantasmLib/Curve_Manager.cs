@@ -5,10 +5,7 @@ using Microsoft.Xna.Framework;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The level's NPC paths, read from its Curves.txt: the curve count C; per curve a line with its key
-    /// count K, then K lines "t x y z" (invariant culture). A curve is evaluated by t and repeats past its ends.
-    /// </summary>
+    // the level's NPC paths from its Curves.txt: the curve count; per curve its key count, then a line "t x y z" a key
     public static class Curve_Manager
     {
         static Curve[,] curves = new Curve[0, 3];

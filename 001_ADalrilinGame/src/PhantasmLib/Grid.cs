@@ -8,11 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The level's navigation grid, read from Content/Levels/&lt;file&gt;:
-    /// line 1 "cols rows tileSize originX originZ", then rows lines of cols chars ('.' sailable, '#' blocked).
-    /// Tile id = row*cols+col; tile 0 is the min X/Z corner; tile centres lie on y=0.
-    /// </summary>
+    // the level's grid, Content/Levels/<file>: "cols rows tileSize originX originZ", then a line a row ('.' sea, '#' blocked)
     public static class Grid
     {
         const int NearbyTiles = 4;

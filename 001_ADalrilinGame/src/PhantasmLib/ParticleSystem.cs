@@ -6,13 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// CPU particles of one ParticleSystemSettings effect, drawn as additive camera-facing quads with the
-    /// texture Particles/particle. Update(dt, pos) emits at pos: a continuous effect by its rate, a one-shot
-    /// its burst on the first call, returning true once that burst has died (the next call starts another).
-    /// One system may be updated at several places a frame (a pickup's sparkle at each item): its particles
-    /// age once per SetCamera frame and it is drawn once per frame.
-    /// </summary>
+    // the particles of one ParticleSystemSettings effect; a one-shot's Update is true once its burst has died.
+    // Update may emit at several places a frame: particles age once a frame (SetCamera)
     public class ParticleSystem
     {
         struct Particle

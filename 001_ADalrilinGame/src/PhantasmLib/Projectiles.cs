@@ -8,11 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace PhantasmLib
 {
-    /// <summary>
-    /// The projectile kinds "cannon_1".."cannon_17" (index 0..16, Asset_Handler.getProjectileArrayIndex) from
-    /// Content/Projectiles/Projectiles.txt, one a line: "name damage speed scale r g b" ('#' starts a comment line).
-    /// A hit does the firing ship's damage times the kind's damage; all kinds are the cannonball model, scaled and tinted.
-    /// </summary>
+    // projectile kinds from Content/Projectiles/Projectiles.txt, one a line "name damage speed scale r g b"
     public static class Projectiles
     {
         class Kind
