@@ -9,20 +9,11 @@ namespace Valmelor.Tests
     {
         const float Frame = 1f / 30f;
 
-        // the small grid of WorldTests (tiles 0-3 on the top row, 15 units from 0 to 3), ship and projectile data
-        // without models (other tests leave a content manager behind), no enemies
+        // the small grid and data of WorldTests, no enemies
         static void Setup()
         {
             WorldTests.LoadSmallGrid();
-            LoadShips();
-            Projectiles.LoadLines(File.ReadAllLines(Path.Combine("Content", "Projectiles", "Projectiles.txt")));
             EnemyManager.StaticInit(false, false);
-        }
-
-        static void LoadShips()
-        {
-            Robot_Handler.content = null;
-            Robot_Handler.LoadLines(File.ReadAllLines(Path.Combine("Content", "Robots", "Robots.txt")));
         }
 
         static void AddEnemy(string name, int tile)
@@ -96,13 +87,14 @@ namespace Valmelor.Tests
             {
                 AddEnemy("slam_02pirateship", 3);
             }
+            int killed = EnemyManager.getNumberOfEneKilled(); // the game's running total
             EnemyManager.updateEnemyHealth(EnemyType.NONE, 0, -1000f);
             Assert.Equal(1022, EnemyManager.LastKilledEnemyModelID);
-            Assert.False(EnemyManager.isNumberEnemyKilled10());
+            Assert.Equal((killed + 1) % 10 == 0, EnemyManager.isNumberEnemyKilled10());
             EnemyManager.LastKilledEnemyModelID = -1;
             EnemyManager.KillRandomEnemies(9);
             Assert.True(EnemyManager.isNumberEnemyKilled10());
-            Assert.Equal(10, EnemyManager.getNumberOfEneKilled());
+            Assert.Equal(killed + 10, EnemyManager.getNumberOfEneKilled());
             Assert.Equal(0, EnemyManager.getNumberofRobots(1022));
             int drops = 0;
             for (int frame = 0; frame < 12; frame++)
@@ -144,10 +136,11 @@ namespace Valmelor.Tests
             EnemyManager.SetSlowlyDieRobots(Grid.getTilePosition(3), 1);
             string saved = Save();
             Assert.Equal("2\n0\n1\nslam_02noah 3 150\nslam_01fairy 0 49.5\n", saved);
+            int killed = EnemyManager.getNumberOfEneKilled();
             EnemyManager.StaticInit(false, false);
             StreamReader reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(saved)));
             EnemyManager.Load(ref reader, 0);
-            Assert.Equal(0, EnemyManager.getNumberOfEneKilled());
+            Assert.Equal(killed, EnemyManager.getNumberOfEneKilled());
             Assert.Equal(saved, Save());
         }
 
@@ -164,9 +157,8 @@ namespace Valmelor.Tests
         [Fact]
         public void FreezeActsOnlyWithinItsRadiusAndNotAtTheNoImpactPoint()
         {
+            Setup();
             Grid.LoadLines(new[] { "12 1 5 0 0", "............" });
-            LoadShips();
-            EnemyManager.StaticInit(false, false);
             AddEnemy("slam_01pirateship", 0);
             AddEnemy("slam_01pirateship", 11);
             Robot idle = WorldTests.NewShip(6);

@@ -7,15 +7,18 @@ namespace Valmelor.Tests
 {
     public class WorldTests
     {
-        // 4x3 tiles of 5 units: tile 5 (row 1, col 1) and tile 6 are blocked
+        // 4x3 tiles of 5 units: tile 5 (row 1, col 1) and tile 6 are blocked; the game's ship and projectile data
+        // without models (other tests leave a content manager behind)
         internal static void LoadSmallGrid()
         {
             Grid.LoadLines(new[] { "4 3 5 0 0", "....", ".##.", "...." });
+            Robot_Handler.staticInit(null);
+            Projectiles.LoadLines(File.ReadAllLines(Path.Combine("Content", "Projectiles", "Projectiles.txt")));
         }
 
         internal static Robot NewShip(int tile)
         {
-            return new Robot(-1, tile, null, EnemyLookATType.PLAYER_SHIP, 0, tile);
+            return new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), tile, null, EnemyLookATType.PLAYER_SHIP, 0, tile);
         }
 
         [Fact]
@@ -144,7 +147,7 @@ namespace Valmelor.Tests
         [Fact]
         public void EveryShipTheGameNamesHasADefinition()
         {
-            Robot_Handler.LoadLines(File.ReadAllLines(Path.Combine("Content", "Robots", "Robots.txt")));
+            Robot_Handler.staticInit(null);
             foreach (string kind in new[] { "pirateship", "fairy", "noah", "ghostship" })
             {
                 for (int tier = 1; tier <= 3; tier++)
