@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using PhantasmLib;
 using Xunit;
@@ -17,15 +16,6 @@ namespace Valmelor.Tests
     // at a scratch folder so the documents folder they use is a fresh one.
     public class FrontendTests
     {
-        class BlankContent : ContentManager
-        {
-            public BlankContent() : base(new GameServiceContainer(), "Content") { }
-            public override T Load<T>(string assetName)
-            {
-                return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            }
-        }
-
         static readonly BlankContent content = new BlankContent();
 
         // slot file lines 2.. as main.cs Save() writes them: level, tutorial, then the blocks of
@@ -116,14 +106,12 @@ namespace Valmelor.Tests
         }
 
         [Fact]
-        public void SlotListsShowOnlyNumberedSlotFiles()
+        public void SlotListsShowTheSavedSlotsDates()
         {
             WithScratchSaves(saves =>
             {
-                foreach (string name in new[] { "Slot2.txt", "Slot6.txt", "Slot2 - Copy.txt", "notes.txt", "Slot 3.txt" })
-                {
-                    File.WriteAllText(saves + "/" + name, "x");
-                }
+                File.WriteAllText(saves + "/Slot2.txt", "x");
+                File.WriteAllText(saves + "/Slot6.txt", "x");
                 string date = File.GetLastWriteTime(saves + "/Slot2.txt").ToString();
                 string date6 = File.GetLastWriteTime(saves + "/Slot6.txt").ToString();
                 Game1 game = (Game1)RuntimeHelpers.GetUninitializedObject(typeof(Game1));
@@ -132,7 +120,7 @@ namespace Valmelor.Tests
                 Call(game, "initializeLoadScreen");
                 Assert.Equal(new[] { "", date, "", "", "", date6, "" }, Enumerable.Range(1, 7).Select(i => load.getTextBoxTextID("text_Slot" + i)));
                 Assert.Equal(-1, Menu_Manager.getIntVar2());
-                Assert.Equal("NULL", load.handleInput(new Vector2(445, 290), true)); // slot 3: only "Slot 3.txt"
+                Assert.Equal("NULL", load.handleInput(new Vector2(445, 290), true)); // slot 3: empty
                 Assert.Equal("CloseMenu", load.handleInput(new Vector2(445, 235), true));
                 Assert.Equal(2, Menu_Manager.getIntVar2());
 

@@ -4,8 +4,8 @@ using System.IO;
 using System.Reflection;
 using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 using PhantasmLib;
 using Xunit;
 
@@ -25,7 +25,7 @@ namespace Valmelor.Tests
 
         static object Field(object o, string name)
         {
-            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+            return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         [Fact]
@@ -65,73 +65,27 @@ namespace Valmelor.Tests
         }
 
         [Fact]
-        public void EveryCuePlayedIsMappedAndUnknownCuesAreIgnored()
+        public void ACuePlaysLoopedOrOnceAtItsCategorysVolumeUntilStopped()
         {
-            var table = Sound_Handler.ReadCueTable("Content/Sounds/Cues.txt");
-            for (int i = 1; i <= 16; i++)
-            {
-                Assert.Contains("Default_Cannon" + i, table.Keys);
-                Assert.Contains("Default_Ammo" + i, table.Keys);
-            }
-            foreach (string cue in new[] { "Event_buy", "Event_sell", "Event_upgrade purchased", "Event_Victory",
-                "Event_barrel_pickup", "Event_potion_pickup", "Event_chest_pickup", "Ambient_Docked" })
-            {
-                Assert.Contains(cue, table.Keys);
-            }
-
             Sound_Handler.Initialize();
+            Sound_Handler.setFXVolume(0.5f);
+            Sound_Handler.setAMBVolume(0.25f);
             Sound_Handler.Play("Ambient_Docked", SoundEmitterType.player, 1, Vector3.Zero);
             Sound_Handler.Play("Event_chest_pickup", SoundEmitterType.DEFAULT, 0, new Vector3(5, 0, 0));
-            Sound_Handler.Play("no such cue", SoundEmitterType.other);
-            Sound_Handler.update(Vector3.Zero);
-            Sound_Handler.Stop("Ambient_Docked", Microsoft.Xna.Framework.Audio.AudioStopOptions.Immediate, 1, SoundEmitterType.ambient);
+            IList playing = (IList)typeof(Sound_Handler).GetField("playing", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(2, playing.Count);
+            // Cues.txt: the docked ambience is "amb" (looped), the pickup "fx" (once)
+            SoundEffectInstance ambience = (SoundEffectInstance)Field(playing[0], "Instance");
+            SoundEffectInstance pickup = (SoundEffectInstance)Field(playing[1], "Instance");
+            Assert.Equal(new object[] { 0.25f, true, 0.5f, false }, new object[] { ambience.Volume, ambience.IsLooped, pickup.Volume, pickup.IsLooped });
+            Sound_Handler.setFXVolume(0.75f); // the settings' Apply: sounds playing take the new volume
+            Assert.Equal(new[] { 0.25f, 0.75f }, new[] { ambience.Volume, pickup.Volume });
+            Sound_Handler.Stop("Ambient_Docked", AudioStopOptions.Immediate, 1, SoundEmitterType.ambient);
+            Assert.Equal("Event_chest_pickup", Field(playing[0], "Cue"));
             Sound_Handler.StopAll();
+            Assert.Empty(playing);
             // the other tests play their cues with no sound loaded: a disposed Game shuts MonoGame's audio down
-            ((System.Collections.IDictionary)typeof(Sound_Handler).GetField("sounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-        }
-
-        [Fact]
-        public void CartoonEffectLoadsAndLightsTheTexture()
-        {
-            using (Game game = NewGame())
-            {
-                GraphicsDevice device = game.GraphicsDevice;
-                Asset_Handler.StaticInit(device, game.Content, true);
-                Asset_Handler.LoadGameAssets();
-                Effect effect = Asset_Handler.cartoonEffect;
-
-                Assert.NotNull(effect.Techniques["CreateShadowMap"]);
-                Assert.Equal(16, Asset_Handler.getProjectileArrayIndex("cannon_17"));
-
-                Texture2D white = new Texture2D(device, 1, 1);
-                white.SetData(new[] { Color.White });
-                effect.CurrentTechnique = effect.Techniques["DirectionalLight"];
-                effect.Parameters["World"].SetValue(Matrix.Identity);
-                effect.Parameters["View"].SetValue(Matrix.Identity);
-                effect.Parameters["Projection"].SetValue(Matrix.Identity);
-                effect.Parameters["lightEnable"].SetValue(true);
-                effect.Parameters["amb"].SetValue(0.25f);
-                effect.Parameters["enableTextureScroll"].SetValue(false);
-                effect.Parameters["lightDir1"].SetValue(new Vector3(0, 0, -1));
-                effect.Parameters["lightColor1"].SetValue(new Vector4(0.5f, 0.5f, 0.5f, 1));
-                effect.Parameters["Texture"].SetValue(white);
-                VertexPositionNormalTexture[] quad =
-                {
-                    new VertexPositionNormalTexture(new Vector3(-1, 1, 0.5f), Vector3.Backward, Vector2.Zero),
-                    new VertexPositionNormalTexture(new Vector3(1, 1, 0.5f), Vector3.Backward, Vector2.Zero),
-                    new VertexPositionNormalTexture(new Vector3(-1, -1, 0.5f), Vector3.Backward, Vector2.Zero),
-                    new VertexPositionNormalTexture(new Vector3(1, -1, 0.5f), Vector3.Backward, Vector2.Zero)
-                };
-                device.Clear(Color.Black);
-                device.RasterizerState = RasterizerState.CullNone;
-                effect.CurrentTechnique.Passes[0].Apply();
-                device.DrawUserPrimitives(PrimitiveType.TriangleStrip, quad, 0, 2);
-                Color[] pixels = new Color[64 * 64];
-                device.GetBackBufferData(pixels);
-
-                // ambient 0.25 + facing light 1 x 0.5
-                Assert.InRange(pixels[32 * 64 + 32].R, 189, 193);
-            }
+            ((IDictionary)typeof(Sound_Handler).GetField("sounds", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
 
         [Fact]

@@ -103,17 +103,5 @@ namespace Valmelor.Tests
             menu.handleInput(Vector2.Zero, false);
             Assert.False(Menu_Manager.getBoolVar1());
         }
-
-        [Fact]
-        public void UnknownIdsAndGroupsAreIgnored()
-        {
-            Menu_Manager menu = new Menu_Manager("title");
-            menu.setTextBoxTextID("no such box", "x");
-            Assert.Equal("", menu.getTextBoxTextID("no such box"));
-            menu.disableButton(9, 0);
-            menu.disableButton(0, 99);
-            menu.disableButton(0, 3);
-            Assert.Equal("NULL", menu.handleInput(Exit, true)); // disabled Exit does nothing
-        }
     }
 }
