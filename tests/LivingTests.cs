@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
@@ -29,17 +28,14 @@ namespace Valmelor.Tests
         }
 
         [Fact]
-        public void CurveIsReadFromWindowsStylePathEvaluatedByTAndWraps()
+        public void LevelCurvesAreReadFromTheWindowsStylePathEvaluatedByTAndWrap()
         {
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "1\n3\n0 0 0 0\n10 10 0 0\n20 0 0 0\n");
-            Curve_Manager.Initialize(file.Replace('/', '\\'));
+            Curve_Manager.Initialize("./Content/Levels\\Terrain_1\\Curves.txt"); // as main.cs
 
-            Assert.Equal(1, Curve_Manager.getNumberCurves());
-            Assert.Equal(20, Curve_Manager.MaxPosition(0));
-            Assert.Equal(10, Curve_Manager.EvaluateCurve(0, 10).X, 3);
-            Assert.Equal(Curve_Manager.EvaluateCurve(0, 5).X, Curve_Manager.EvaluateCurve(0, 25).X, 3);
-            File.Delete(file);
+            Assert.Equal(3, Curve_Manager.getNumberCurves());
+            Assert.Equal(363.04f, Curve_Manager.MaxPosition(0), 3);
+            Assert.Equal(new Vector3(407, 8.8f, 290), Curve_Manager.EvaluateCurve(0, 0));
+            Assert.Equal(Curve_Manager.EvaluateCurve(0, 100).X, Curve_Manager.EvaluateCurve(0, 463.04f).X, 2);
         }
 
         [Fact]
