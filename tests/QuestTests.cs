@@ -1,11 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using PhantasmLib;
 using Xunit;
@@ -13,52 +11,45 @@ using Xunit;
 namespace Valmelor.Tests
 {
     // Game statics (Grid, Ports, PlayerShip, Quests) are shared: keep these in one class.
-    // The escort and quest-27 tests go through Grid.Distance: on a branch where Grid is still a
-    // skeleton (Distance always 0), every player is "nearest to dock 1" and the quest-27 test fails.
     public class QuestTests
     {
-        // hands out device-less placeholders for every asset the code asks for
-        class BlankContent : ContentManager
-        {
-            public BlankContent() : base(new GameServiceContainer(), "Content") { }
-            public override T Load<T>(string assetName)
-            {
-                return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            }
-        }
-
-        const int Dock1 = 2030;
-        const int Dock2 = 236;
         static readonly BlankContent content = new BlankContent();
 
-        // a level whose dock 1 is at tile 2030 and dock 2 at 236, the player at `playerTile`
-        static void SetUpLevel(short port, int playerTile)
+        // level `port` + 1 with its grid and Port Tiles as main.cs loads them, the player docked at dock `dock`
+        static void SetUpLevel(short port, int dock)
         {
             Asset_Handler.StaticInit(null, content, false);
-            Grid.StaticInit(content, "Terrain_1.txt");
+            Grid.StaticInit(content, "Terrain_" + (port + 1) + ".txt");
             Robot_Handler.staticInit(content);
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "2\n" + Dock1 + "\n" + Dock1 + "\nA\n" + Dock2 + "\n" + Dock2 + "\nB\n");
-            Ports.Initialize(file, port);
-            File.Delete(file);
-            Robot player = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), playerTile, null, EnemyLookATType.PLAYER_SHIP, 0, playerTile);
+            Ports.Initialize("./Content/Levels\\Terrain_" + (port + 1) + "\\Port Tiles.txt", port);
+            int tile = DockedTile(dock);
+            Robot player = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), tile, null, EnemyLookATType.PLAYER_SHIP, 0, tile);
             typeof(PlayerShip).GetField("player", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, player);
         }
 
-        // a new game's quest log with `index` accepted and ticked, the player at `playerTile`
-        static void TrackQuest(short port, int playerTile, string title, int index)
+        // the tile a ship docks on at dock 1..3 of the level: its look-at tile, as Ports gives it for the dock close by
+        static int DockedTile(int dock)
         {
-            SetUpLevel(port, playerTile);
+            Ports.isPlayerClose = (short)dock;
+            return Ports.getCloseLookPoint();
+        }
+
+        // a new game's quest log with `index` accepted and ticked as its checkbox does, the player docked at `dock`
+        static void TrackQuest(short port, int dock, string title, int index)
+        {
+            SetUpLevel(port, dock);
             Matrix transform = Matrix.Identity;
             Quests.Initialize(ref transform);
             Quests.AddQuest(title, index);
             Quests.currentQuest = index;
+            typeof(Quests).GetMethod("QuestInitialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         }
 
-        // one gameplay frame of the quests with the ship in `status` in level `level`; the game state it leaves
-        static GameStates UpdateQuests(SHIPSTATUS status, uint level)
+        // one gameplay frame of the quests with the ship in `status`; the game state it leaves
+        static GameStates UpdateQuests(SHIPSTATUS status)
         {
             GameStates state = GameStates.GAMEPLAY;
+            uint level = (uint)Ports.getCurrentPortID() + 1;
             Quests.questUpdate(status, ref state, ref level, 0.02f);
             return state;
         }
@@ -109,7 +100,7 @@ namespace Valmelor.Tests
         [Fact]
         public void QuestEscortCompletesOnArrivalAndTheNextEscortStartsAfresh()
         {
-            SetUpLevel(0, Dock1);
+            SetUpLevel(0, 1);
             Merchant_Handler.Initialize(content, 0, true);
             Quests.currentQuest = 4;
             Merchant_Handler.AssignToQuest(1, 0, 2);
@@ -120,7 +111,7 @@ namespace Valmelor.Tests
             SailEscort(20000, false);
             Assert.True(Ports.isPortClose(Merchant_Handler.getQuestMerchantTile(), 2));
             Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
-            PlayerShip.SetTile(Dock2 + 3);
+            PlayerShip.SetTile(DockedTile(2));
             SailEscort(100000, true);
             Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
             Assert.Equal(gold + 50, PlayerShip.GoldCoins);
@@ -133,7 +124,7 @@ namespace Valmelor.Tests
             Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
             // a side quest's dialogue leaves no quest tracked: the arrival then frees the merchant for offers
             Quests.currentQuest = -1;
-            PlayerShip.SetTile(Dock1 + 3);
+            PlayerShip.SetTile(DockedTile(1));
             SailEscort(100000, true);
             Assert.Equal(QUEST_STATUS.NONE, Merchant_Handler.getQuestState());
         }
@@ -141,7 +132,7 @@ namespace Valmelor.Tests
         [Fact]
         public void MerchantSaveBlockReadsBackExactly()
         {
-            SetUpLevel(1, Dock2);
+            SetUpLevel(1, 2);
             Merchant_Handler.Initialize(content, 1, true);
             string block = "UNDERTAKEN\n2\n1\n2\n57\n64\n-1\n";
             StreamReader sr = new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(block + "next block\n")));
@@ -159,26 +150,72 @@ namespace Valmelor.Tests
         [Fact]
         public void Quest27CompletesWithMoreThanTenBarrels()
         {
-            TrackQuest(2, Dock2, "Lost Pages", 27);
+            TrackQuest(2, 2, "Lost Pages", 27);
             for (int i = 0; i < 11; i++)
             {
                 Quests.incrementBarrelsCollected();
             }
-            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED, 3);
+            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED);
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
         }
 
         [Fact]
+        public void Quest25NeedsMyrrhBesideBeadPapyrusAndIvoryAndTakesOneOfEach()
+        {
+            TrackQuest(2, 2, "Jalapeno's Goods", 25); // Bolitia
+            Inventory.Initialize();
+            TRADE_ITEM[] goods = { TRADE_ITEM.beads, TRADE_ITEM.papyrus, TRADE_ITEM.ivory, TRADE_ITEM.myrrh };
+            for (int i = 0; i < 3; i++)
+            {
+                Inventory.BuyItem(goods[i], 2, 0);
+            }
+            UpdateQuests(SHIPSTATUS.DOCKED);
+            Assert.Equal(25, Quests.currentQuest);
+            Inventory.BuyItem(TRADE_ITEM.myrrh, 2, 0);
+            Assert.Equal(GameStates.DIALOGUE, UpdateQuests(SHIPSTATUS.DOCKED));
+            Assert.Equal(-1, Quests.currentQuest);
+            foreach (TRADE_ITEM item in goods)
+            {
+                Assert.Equal(1, Inventory.getCount(item));
+            }
+        }
+
+        [Fact]
+        public void Quest29CountsKillsOnBothSidesOfAZoneChange()
+        {
+            TrackQuest(2, 1, "Blue Rubies", 29); // Tyrasus
+            for (int kill = 0; kill < 5; kill++)
+            {
+                if (kill == 2)
+                {
+                    // main.cs changeLevel: the zone's enemies to its zone file, then a zone file read in
+                    MemoryStream zone = new MemoryStream();
+                    StreamWriter sw = new StreamWriter(zone);
+                    EnemyManager.Save(ref sw);
+                    sw.Flush();
+                    EnemyManager.StaticInit(false, false);
+                    StreamReader sr = new StreamReader(new MemoryStream(zone.ToArray()));
+                    EnemyManager.Load(ref sr, 2030);
+                }
+                EnemyManager.AddRobot(Robot_Handler.LoadLevelRobot("slam_01pirateship"), 2030, EnemyLookATType.PLAYER_OBJECT, 0);
+                EnemyManager.KillRandomEnemies(1);
+                UpdateQuests(SHIPSTATUS.MOVING);
+            }
+            Assert.Equal(GameStates.DIALOGUE, UpdateQuests(SHIPSTATUS.DOCKED));
+            Assert.Equal(-1, Quests.currentQuest);
+        }
+
+        [Fact]
         public void TrackedDockingQuestCompletesAtItsDockAndNotAnother()
         {
-            TrackQuest(0, Dock1, "The Navigator's Heir", 1);
-            UpdateQuests(SHIPSTATUS.DOCKED, 1);
+            TrackQuest(0, 1, "The Navigator's Heir", 1);
+            UpdateQuests(SHIPSTATUS.DOCKED);
             Assert.Equal(1, Quests.currentQuest);
-            PlayerShip.SetTile(Dock2);
-            UpdateQuests(SHIPSTATUS.MOVING, 1);
+            PlayerShip.SetTile(DockedTile(2));
+            UpdateQuests(SHIPSTATUS.MOVING);
             Assert.Equal(1, Quests.currentQuest);
-            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED, 1);
+            GameStates state = UpdateQuests(SHIPSTATUS.DOCKED);
             Assert.Equal(-1, Quests.currentQuest);
             Assert.Equal(GameStates.DIALOGUE, state);
             Assert.Equal(2, Dialogue_Handler.getQuestIndex());
@@ -188,14 +225,14 @@ namespace Valmelor.Tests
         public void SideQuestIsOfferedByItsOwnButtonAtItsDockOnly()
         {
             // quest 9 (dock 2 of zone 1) makes side quest 24 available at the tavern of dock 1, zone 0
-            TrackQuest(1, Dock2, "Mikhael's Contract", 9);
-            UpdateQuests(SHIPSTATUS.DOCKED, 2);
+            TrackQuest(1, 2, "Mikhael's Contract", 9);
+            UpdateQuests(SHIPSTATUS.DOCKED);
             Assert.Equal(10, Dialogue_Handler.getQuestIndex());
             GameStates state = GameStates.GAMEPLAY;
-            SetUpLevel(1, Dock1);
+            SetUpLevel(1, 1);
             Assert.False(Quests.checkSideQuestAvailability());
             Assert.False(Quests.checkSideQuestAvailability(false, ref state));
-            SetUpLevel(0, Dock1);
+            SetUpLevel(0, 1);
             Assert.False(Quests.checkSideQuestAvailability(true, ref state));
             Assert.Equal(GameStates.GAMEPLAY, state);
             Assert.True(Quests.checkSideQuestAvailability());

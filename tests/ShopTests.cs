@@ -1,10 +1,7 @@
 using System.Globalization;
-using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using A_Dalrilin_Game;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Content;
 using PhantasmLib;
 using Xunit;
 
@@ -14,15 +11,6 @@ namespace Valmelor.Tests
     // Ports, Inventory, Armoury and Alchemy. Game statics are shared: keep these in one class.
     public class ShopTests
     {
-        class BlankContent : ContentManager
-        {
-            public BlankContent() : base(new GameServiceContainer(), "Content") { }
-            public override T Load<T>(string assetName)
-            {
-                return (T)RuntimeHelpers.GetUninitializedObject(typeof(T));
-            }
-        }
-
         static readonly BlankContent content = new BlankContent();
         // button centres in design space, from Content/Menu/*.txt
         static readonly Vector2 Timber = new Vector2(992, 197), Cannon = new Vector2(770, 167);
@@ -33,10 +21,7 @@ namespace Valmelor.Tests
         static void SetUp(short zone)
         {
             Asset_Handler.StaticInit(null, content, false);
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "2\n2030\n2030\nA\n236\n236\nB\n");
-            Ports.Initialize(file, zone);
-            File.Delete(file);
+            Ports.Initialize("./Content/Levels\\Terrain_" + (zone + 1) + "\\Port Tiles.txt", zone); // as main.cs
             Inventory.Initialize();
             Armoury.Initialize();
             Alchemy.Initialize();
