@@ -28,13 +28,8 @@ namespace PhantasmLib
         public static void staticInit(ContentManager contentManager)
         {
             content = contentManager;
-            LoadLines(File.ReadAllLines(Path.Combine("Content", "Robots", "Robots.txt")));
-        }
-
-        internal static void LoadLines(string[] lines)
-        {
             definitions.Clear();
-            foreach (string line in lines)
+            foreach (string line in File.ReadAllLines(Path.Combine("Content", "Robots", "Robots.txt")))
             {
                 string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 6 || parts[0].StartsWith("#"))

@@ -28,7 +28,16 @@ namespace PhantasmLib
 
         public static void Initialize()
         {
-            cues = ReadCueTable("Content/Sounds/Cues.txt");
+            // cue name -> { category, file }
+            cues.Clear();
+            foreach (string line in File.ReadAllLines("Content/Sounds/Cues.txt"))
+            {
+                string[] v = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (v.Length == 3)
+                {
+                    cues[v[2]] = new string[] { v[0], v[1] };
+                }
+            }
             sounds.Clear();
             SoundEffect.DistanceScale = 320;   // full volume within the camera's distance (16 tiles), fading beyond
             foreach (string[] cue in cues.Values)
@@ -41,20 +50,6 @@ namespace PhantasmLib
                     }
                 }
             }
-        }
-        // cue name -> { category, file }
-        internal static Dictionary<string, string[]> ReadCueTable(string file)
-        {
-            Dictionary<string, string[]> table = new Dictionary<string, string[]>();
-            foreach (string line in File.ReadAllLines(file))
-            {
-                string[] v = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                if (v.Length == 3)
-                {
-                    table[v[2]] = new string[] { v[0], v[1] };
-                }
-            }
-            return table;
         }
         public static void InitializeDebug(SpriteBatch spriteBatch, SpriteFont font, ref Matrix transform)
         {
