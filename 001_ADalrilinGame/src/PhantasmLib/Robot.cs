@@ -323,11 +323,11 @@ namespace PhantasmLib
         {
             animationTime += elapsed;
             impacts.Clear();
-            foreach (Splash splash in splashes.ToArray())
+            for (int i = splashes.Count - 1; i >= 0; i--)
             {
-                if (splash.effect.Update(elapsed, splash.position))
+                if (splashes[i].effect.Update(elapsed, splashes[i].position))
                 {
-                    splashes.Remove(splash);
+                    splashes.RemoveAt(i);
                 }
             }
             if (shotPending)
