@@ -1,4 +1,3 @@
-using System.IO;
 using Microsoft.Xna.Framework;
 using PhantasmLib;
 using Xunit;
@@ -7,13 +6,13 @@ namespace Valmelor.Tests
 {
     public class WorldTests
     {
-        // 4x3 tiles of 5 units: tile 5 (row 1, col 1) and tile 6 are blocked; the game's ship and projectile data
-        // without models (other tests leave a content manager behind)
+        // 4x3 tiles of 5 units: tile 5 (row 1, col 1) and tile 6 are blocked; the game's projectile data and its
+        // ship data without models (other tests leave a content manager behind)
         internal static void LoadSmallGrid()
         {
             Grid.LoadLines(new[] { "4 3 5 0 0", "....", ".##.", "...." });
             Robot_Handler.staticInit(null);
-            Projectiles.LoadLines(File.ReadAllLines(Path.Combine("Content", "Projectiles", "Projectiles.txt")));
+            Projectiles.StaticInit(null, new BlankContent());
         }
 
         internal static Robot NewShip(int tile)

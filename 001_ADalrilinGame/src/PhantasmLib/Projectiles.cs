@@ -30,15 +30,10 @@ namespace PhantasmLib
         public static void StaticInit(GraphicsDevice graphicsDevice, ContentManager content)
         {
             device = graphicsDevice;
-            LoadLines(File.ReadAllLines(Path.Combine("Content", "Projectiles", "Projectiles.txt")));
             model = content.Load<Model>("Projectiles/Models/cannonball");
             texture = content.Load<Texture2D>("Projectiles/Textures/cannonball_d");
-        }
-
-        internal static void LoadLines(string[] lines)
-        {
             kinds.Clear();
-            foreach (string line in lines)
+            foreach (string line in File.ReadAllLines(Path.Combine("Content", "Projectiles", "Projectiles.txt")))
             {
                 string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 7 || parts[0].StartsWith("#"))
