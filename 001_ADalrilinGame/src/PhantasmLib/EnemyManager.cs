@@ -332,9 +332,9 @@ namespace PhantasmLib
         static List<Enemy> within(Vector3 position, float radius)
         {
             List<Enemy> near = new List<Enemy>();
-            foreach (Enemy enemy in living())
+            foreach (Enemy enemy in enemies)
             {
-                if (Vector3.Distance(enemy.robot.getPosition(), position) <= radius)
+                if (!enemy.dead && Vector3.Distance(enemy.robot.getPosition(), position) <= radius)
                 {
                     near.Add(enemy);
                 }
