@@ -33,7 +33,7 @@ namespace TerrainPipline
 
         public override TerrainVertex Import(string filename, ContentImporterContext context)
         {
-            Stream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
+            Stream stream = new MemoryStream(File.ReadAllBytes(filename));
             BinaryReader input = new BinaryReader(stream);
 
             // setup data structures
