@@ -103,6 +103,10 @@ namespace Valmelor.Tests
                 Assert.Equal(-1, Menu_Manager.getIntVar2());
                 Assert.Equal(SlotBody, File.ReadAllLines(saves + "/Slot3.txt").Skip(1));
             });
+            // an escort tracked and not yet done: the load sends the player to where it starts, as tracking it does
+            sr = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("6\n" + string.Concat(Enumerable.Repeat("False\n", 7)) + "0\n0\n0\n")));
+            Quests.Initialize(ref transform, ref sr);
+            Assert.Equal(new[] { 2145, 1 }, new[] { Quests.playerSpawnID, Quests.playerSpawnLevelID });
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace Valmelor.Tests
             SailEscort(100000, true);
             Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
             Assert.Equal(gold + 50, PlayerShip.GoldCoins);
-            // quests 6, 10 and 24 assign again on the frame they see COMPLETED
+            // quest 24 assigns again on the frames it sees COMPLETED
             Merchant_Handler.AssignToQuest(1, 0, 2);
             Assert.Equal(QUEST_STATUS.COMPLETED, Merchant_Handler.getQuestState());
             Quests.currentQuest = 6;

@@ -71,6 +71,13 @@ namespace Valmelor.Tests
             // affordability bounds the other goods
             PlayerShip.GoldCoins = 1000;
             Assert.Equal(3, Inventory.getMaxBuyNumber(TRADE_ITEM.silk, 300));
+            // the bought price is averaged over the goods on hand
+            Inventory.BuyItem(TRADE_ITEM.silk, 8, 100);
+            Inventory.BuyItem(TRADE_ITEM.silk, 2, 200);
+            Assert.Equal(120, Inventory.getAverageBoughtPrice(TRADE_ITEM.silk));
+            Inventory.SellItems(TRADE_ITEM.silk, 10, 300);
+            Inventory.BuyItem(TRADE_ITEM.silk, 1, 50);
+            Assert.Equal(50, Inventory.getAverageBoughtPrice(TRADE_ITEM.silk));
         }
 
         [Fact]

@@ -468,7 +468,7 @@ namespace A_Dalrilin_Game
             }
             for (int i = 0; i < Dir.Length; ++i)
             {
-                strVal = Dir[i].Replace(savePath + "/Slot", "");
+                strVal = Path.GetFileName(Dir[i]).Replace("Slot", "");
                 strVal = strVal.Replace(".txt", "");
                 varName = "text_Slot" + strVal;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
@@ -491,7 +491,7 @@ namespace A_Dalrilin_Game
             }
             for (int i = 0; i < Dir.Length; ++i)
             {
-                varName = Dir[i].Replace(savePath + "/Slot", "");
+                varName = Path.GetFileName(Dir[i]).Replace("Slot", "");
                 varName = varName.Replace(".txt", "");
                 varName = "text_Slot" + varName;
                 string data = File.GetLastWriteTime(Dir[i]).ToString();
@@ -1042,6 +1042,7 @@ namespace A_Dalrilin_Game
                     isChangeLevel = true;
                     gameState = PhantasmLib.GameStates.LEVEL_LOAD;
                     backgroundThread = null;
+                    backgroundThreadExit.Close();
                     backgroundThreadExit = new ManualResetEvent(false);
                     BackGroundThreadStarted = false;
                 }
@@ -1076,6 +1077,7 @@ namespace A_Dalrilin_Game
                 isChangeLevel = true;
                 gameState = PhantasmLib.GameStates.LEVEL_LOAD;
                 backgroundThread = null;
+                backgroundThreadExit.Close();
                 backgroundThreadExit = new ManualResetEvent(false);
                 BackGroundThreadStarted = false;
             }
@@ -1234,10 +1236,12 @@ namespace A_Dalrilin_Game
             {
                 if (Alchemy.has5orMore() == true && Alchemy.isAnySlotEmpty() == false)
                 {
+                    tutorialIndex = 17;
                     LoadTutorialTexture(17);
                 }
                 if (Armoury.has5orMore() == true && Armoury.isAnySlotEmpty() == false)
                 {
+                    tutorialIndex = 17;
                     LoadTutorialTexture(17);
                 }
             }
@@ -1476,7 +1480,7 @@ namespace A_Dalrilin_Game
             {
                 spriteBatch.Draw(tutorialTexture, new Vector2(0, 0), new Color(TutorialTextureAlpha, TutorialTextureAlpha, TutorialTextureAlpha, TutorialTextureAlpha));
             }
-            if (tutorialIndex < 18)
+            else if (tutorialIndex < 18)
             {
                 spriteBatch.Draw(tutorialTexture, new Vector2(0, 0), new Color(TutorialTextureAlpha, TutorialTextureAlpha, TutorialTextureAlpha, TutorialTextureAlpha));
             }

@@ -459,6 +459,7 @@ namespace A_Dalrilin_Game
                         MagicAmmoParticle = new ParticleNode("iammo_7", Matrix.CreateTranslation(PlayerShip.getPosition()));
                         RechargeTimerMagic7 = RechargeTimeMagic7;
                         EffectTimerMagic7 = EffectTimeMagic7;
+                        Sound_Handler.Play("Default_Ammo7", SoundEmitterType.GENERAL, 0, Camera.Position);
                         break;
                     case MAGIC.Magic8:
                         MagicAmmoParticle = new ParticleNode("iammo_8", Matrix.CreateTranslation(PlayerShip.getPosition()));

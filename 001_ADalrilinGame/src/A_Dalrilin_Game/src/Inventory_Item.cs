@@ -39,10 +39,10 @@ namespace A_Dalrilin_Game
                 count += (number);
 
                 //recalculate average price of item on hand
-                 if (AveragePrice != 0)
+                 if (count != number)
                   {
-                    AveragePrice += price;
-                    AveragePrice = (int)(AveragePrice * 0.5f);
+                    AveragePrice = AveragePrice * (count - number) + price * number;
+                    AveragePrice = AveragePrice / count;
                   }                
                 else
                 {

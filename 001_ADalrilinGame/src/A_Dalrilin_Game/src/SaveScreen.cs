@@ -48,7 +48,7 @@ namespace A_Dalrilin_Game
 
             for (int i = 0; i < filePaths.Length; i++)
             {
-                buttonID = filePaths[i].Replace(DIR + "/Slot","");
+                buttonID = Path.GetFileName(filePaths[i]).Replace("Slot","");
                 buttonID = buttonID.Replace(".txt","");
 
                 buttonID = "text_Slot" + buttonID;

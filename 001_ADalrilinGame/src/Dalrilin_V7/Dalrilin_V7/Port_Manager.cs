@@ -51,6 +51,7 @@ namespace A_Dalrilin_Game
                 DockPoints3 = 0;
                 Name3 = "";
             }
+            reader.Close();
             // Setup the Seller objects with items
             TRADE_ITEM[] p_Items1 = new TRADE_ITEM[] { TRADE_ITEM.beads, TRADE_ITEM.silk, TRADE_ITEM.cacao, TRADE_ITEM.timber};
             Zone1 = new Port_Items(p_Items1);
@@ -78,7 +79,7 @@ namespace A_Dalrilin_Game
             {
                 isPlayerClose = 2;
             }
-            else if (Grid.Distance(PlayerShip.getTile(), DockPoints3) < 10f)
+            else if (DockLookAtPoints3 != 0 && Grid.Distance(PlayerShip.getTile(), DockPoints3) < 10f)
             {
                 if (DockLookAtPoints3 != 0)
                 {

@@ -134,7 +134,6 @@ namespace A_Dalrilin_Game
             {
                 AvailableSideQuestIndices.Add(int.Parse(reader.ReadLine(), CultureInfo.InvariantCulture));
             }
-            QuestInitialize();
 
             scrollButtonPosition_questUp = new Vector2(765, 200);
             scrollButtonPosition_questDown = new Vector2(765, 475);
@@ -146,6 +145,7 @@ namespace A_Dalrilin_Game
 
             playerSpawnID = 2030;
             playerSpawnLevelID = 0;
+            QuestInitialize();
 
 
             trophyTimer = 60.0f;
@@ -1241,7 +1241,7 @@ namespace A_Dalrilin_Game
                     {
                         QUEST_STATUS questStatus = Merchant_Handler.getQuestState();
 
-                        if (questStatus != QUEST_STATUS.UNDERTAKEN && !doneEscortShip_Q6)
+                        if (questStatus != QUEST_STATUS.UNDERTAKEN && questStatus != QUEST_STATUS.COMPLETED && !doneEscortShip_Q6)
                             Merchant_Handler.AssignToQuest(1, 0, 1);
 
                         if (questStatus == QUEST_STATUS.COMPLETED)
@@ -1306,7 +1306,7 @@ namespace A_Dalrilin_Game
                     {
                         QUEST_STATUS questStatus = Merchant_Handler.getQuestState();
 
-                        if (questStatus != QUEST_STATUS.UNDERTAKEN && !doneEscortShip_Q10)
+                        if (questStatus != QUEST_STATUS.UNDERTAKEN && questStatus != QUEST_STATUS.COMPLETED && !doneEscortShip_Q10)
                             Merchant_Handler.AssignToQuest(2, 1, 1);
 
                         if (questStatus == QUEST_STATUS.COMPLETED)
@@ -1641,7 +1641,7 @@ namespace A_Dalrilin_Game
                         int numTemp = EnemyManager.getNumberOfEneKilled();
                         if (numEnemiesKilled < numTemp)
                         {
-                            waveCounter = waveCounter + (uint)(numTemp - (int)numEnemiesKilled);
+                            waveCounter = Math.Min(5u, waveCounter + (uint)(numTemp - (int)numEnemiesKilled));
                             numEnemiesKilled = (uint)numTemp;
                         }
                     }
