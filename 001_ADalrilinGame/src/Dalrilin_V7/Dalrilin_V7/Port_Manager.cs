@@ -81,10 +81,7 @@ namespace A_Dalrilin_Game
             }
             else if (DockLookAtPoints3 != 0 && Grid.Distance(PlayerShip.getTile(), DockPoints3) < 10f)
             {
-                if (DockLookAtPoints3 != 0)
-                {
-                    isPlayerClose = 3;
-                }
+                isPlayerClose = 3;
             }
             else
             {
