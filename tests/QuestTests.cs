@@ -130,6 +130,25 @@ namespace Valmelor.Tests
         }
 
         [Fact]
+        public void Quest24UntickedOnItsSecondLegStartsItsEscortAgainWhenTicked()
+        {
+            TrackQuest(0, 1, "Azhar's Voyage", 24);
+            Merchant_Handler.Initialize(content, 0, true);
+            PlayerShip.SetTile(236); // the quest's start
+            // the first leg done and the second under way, as case 24 leaves them
+            typeof(Quests).GetField("doneEscortShip_Q241", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            Merchant_Handler.AssignToQuest(2, 1, 1);
+            // its checkbox unticked, then ticked again
+            Quests.questCleanUp();
+            Quests.currentQuest = -1;
+            Quests.questCleanUp();
+            Quests.currentQuest = 24;
+            typeof(Quests).GetMethod("QuestInitialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            UpdateQuests(SHIPSTATUS.IDLE);
+            Assert.Equal(QUEST_STATUS.UNDERTAKEN, Merchant_Handler.getQuestState());
+        }
+
+        [Fact]
         public void MerchantSaveBlockReadsBackExactly()
         {
             SetUpLevel(1, 2);

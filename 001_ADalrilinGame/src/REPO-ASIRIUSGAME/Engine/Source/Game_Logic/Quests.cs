@@ -517,7 +517,7 @@ namespace A_Dalrilin_Game
                 case 5: return 1; // Afrova
                 case 6: return 2; // Escort
                 case 7: return 1; // Cey
-                case 8: return 1; // Gold
+                case 8: return 2; // Gold
                 case 9: return 1; // Tiropium
                 case 10: return 1; // Engeos
                 case 11: return 1;// Afrova
@@ -535,12 +535,12 @@ namespace A_Dalrilin_Game
                 case 23: return 1; // Ibul
                 case 24: return 1; // Engeos
                 case 25: return 1; // bolitia
-                case 26: return 1; // judicus
-                case 27: return 1; // bolitia
+                case 26: return 2; // judicus
+                case 27: return 2; // bolitia
                 case 28: return 1; // Danagini
-                case 29: return 1; // Tyrasus
+                case 29: return 2; // Tyrasus
 
-                default: return 0;
+                default: return 1;
             }
         }
         #endregion
@@ -1124,6 +1124,7 @@ namespace A_Dalrilin_Game
                 case 24:
                     if (!doneEscortShip_Q24)
                         Merchant_Handler.setQuestState(QUEST_STATUS.CANCELLED);
+                    doneEscortShip_Q241 = false;
 
                     break;
 
