@@ -531,7 +531,14 @@ namespace A_Dalrilin_Game
                         }
                         else if (name.Contains("initializeGraphics"))
                         {
-                            LoadGraphicsSetings();
+                            if (firstTimeLoading)
+                            {
+                                LoadGraphicsSetings();
+                            }
+                            else
+                            {
+                                InitializeGraphics();
+                            }
                         }
                         if (PhantasmLib.Menu_Manager.getIntVar2() != -1)//if true load game
                         {
@@ -905,7 +912,10 @@ namespace A_Dalrilin_Game
             PhantasmLib.SkyBox.setProjection(ref Projection);
             PhantasmLib.level_model.setProjection(ref Projection);
             Birds.setProjection(ref Projection);
-            bloom.MakeScreenTargets();
+            if (bloom != null)
+            {
+                bloom.MakeScreenTargets();
+            }
         }
         private void GamePlayUpdate(float elapsedTime, float TotalElapsedSeconds)
         {
