@@ -55,7 +55,7 @@ namespace PhantasmLib
         int lastMoveFrame = -1;
         Vector3 position;
         float rotY;
-        float health;
+        float maxHealth;
         float currentHealth;
         float additionSpeed;
         float additionSpeedUpgrade;
@@ -102,7 +102,7 @@ namespace PhantasmLib
         {
             definition = Robot_Handler.getDefinition(definitionIndex);
             this.lookAtType = lookAtType;
-            health = currentHealth = definition.maxHealth;
+            maxHealth = currentHealth = definition.maxHealth;
             externProjectileIndex = Asset_Handler.getProjectileArrayIndex(definition.projectile);
             setTile(startTile);
             if (playerTile != startTile)
@@ -185,19 +185,19 @@ namespace PhantasmLib
         }
 
         // Health: getHealth is the maximum; setHealth adds to it
-        public float getHealth() { return health; }
+        public float getHealth() { return maxHealth; }
 
         public void setHealth(float amount)
         {
-            health += amount;
-            currentHealth = Math.Min(currentHealth, health);
+            maxHealth += amount;
+            currentHealth = Math.Min(currentHealth, maxHealth);
         }
 
         public float getCurrentHealth() { return currentHealth; }
 
         public void setCurrentHealth(float value)
         {
-            currentHealth = MathHelper.Clamp(value, 0, health);
+            currentHealth = MathHelper.Clamp(value, 0, maxHealth);
             if (currentHealth <= 0)
             {
                 occupy(-1);
@@ -597,7 +597,7 @@ namespace PhantasmLib
             }
             Texture2D texture = healthBarType == HEALTHBAR_TEXTURETYPE.ENEMY ? healthBarEnemyTexture : healthBarTexture;
             Vector3 above = position + new Vector3(0, getGlobalBoundingBox().Max.Y - position.Y + 4, 0);
-            float fill = health > 0 ? currentHealth / health : 0;
+            float fill = maxHealth > 0 ? currentHealth / maxHealth : 0;
             drawBillboard(texture, above, 16, 1.6f, 1, new Color(40, 40, 40, 160));
             drawBillboard(texture, above, 16, 1.6f, fill, Color.White);
             device.DepthStencilState = DepthStencilState.Default;
