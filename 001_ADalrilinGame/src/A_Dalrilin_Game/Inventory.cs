@@ -147,79 +147,79 @@ namespace A_Dalrilin_Game
         /// </summary>
         /// <param name="number">There are 16 trade goods</param>
         /// <returns>
-        /// The result code of the purchase.
+        /// The cost of the purchase.
         /// </returns>
         public static int BuyItem(TRADE_ITEM item, int number, int price)
         {
-            int check = 0;
+            int cost = 0;
 
             switch (item)
             {
                 case TRADE_ITEM.beads:
-                    check = beads.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = beads.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.silk:
-                    check = silk.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = silk.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.cacao:
-                    check = cacao_beans.BuyItems(number, price, NUMBER_OF_SLOTS);
+                    cost = cacao_beans.BuyItems(number, price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.timber:
-                    check = timber.BuyItems(number, price, NUMBER_OF_SLOTS);
+                    cost = timber.BuyItems(number, price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.papyrus:
-                    check = papyrus.BuyItems(number, price, NUMBER_OF_SLOTS);
+                    cost = papyrus.BuyItems(number, price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.musk:
-                    check = musk.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = musk.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.turqoise:
-                    check = turqoise.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = turqoise.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.pearl:
-                    check = pearl.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = pearl.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.myrrh:
-                    check = myrrh.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = myrrh.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.porcelain:
-                    check = porcelain.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = porcelain.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.ivory:
-                    check = ivory.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = ivory.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.ruby:
-                    check = ruby.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = ruby.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.emerald:
-                    check = emerald.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = emerald.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.sapphire:
-                    check = saffire.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = saffire.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
                 case TRADE_ITEM.lapis:
-                    check = lapis_lazuli.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = lapis_lazuli.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
                 case TRADE_ITEM.tigers_eye:
-                    check = tigers_eye.BuyItems(number,price, NUMBER_OF_SLOTS);
+                    cost = tigers_eye.BuyItems(number,price, NUMBER_OF_SLOTS);
                     break;
             }
 
 
-            return check;
+            return cost;
 
         }
         /// <summary>
@@ -310,74 +310,74 @@ namespace A_Dalrilin_Game
         /// <returns></returns>
         public static int getMaxBuyNumber(TRADE_ITEM item, int price)
         {
-            int check = 0;
+            int max = 0;
             switch (item)
             {
                 case TRADE_ITEM.beads:
-                    check = beads.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = beads.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.silk:
-                    check = silk.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = silk.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.cacao:
-                    check = cacao_beans.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = cacao_beans.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.timber:
-                    check = timber.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = timber.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.papyrus:
-                    check = papyrus.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = papyrus.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.musk:
-                    check = musk.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = musk.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.turqoise:
-                    check = turqoise.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = turqoise.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.pearl:
-                    check = pearl.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = pearl.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.myrrh:
-                    check = myrrh.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = myrrh.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.porcelain:
-                    check = porcelain.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = porcelain.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.ivory:
-                    check = ivory.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = ivory.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.ruby:
-                    check = ruby.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = ruby.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.emerald:
-                    check = emerald.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = emerald.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.sapphire:
-                    check = saffire.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = saffire.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.lapis:
-                    check = lapis_lazuli.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = lapis_lazuli.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
 
                 case TRADE_ITEM.tigers_eye:
-                    check = tigers_eye.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
+                    max = tigers_eye.calculateMaxPossibleBuy(price, NUMBER_OF_SLOTS);
                     break;
             }
-            return check;
+            return max;
 
         }
         public static TRADE_ITEM getItemFromint(int index)

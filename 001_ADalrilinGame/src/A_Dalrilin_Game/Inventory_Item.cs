@@ -58,9 +58,9 @@ namespace A_Dalrilin_Game
         public int calculateMaxPossibleBuy(int price, int  NUMBER_OF_SLOTS)
         {
             int SpaceRemaining = NUMBER_OF_SLOTS - count;
-            int PlayerMoney = PlayerShip.GoldCoins / price;
+            int UnitsAffordable = PlayerShip.GoldCoins / price;
             //calculate the remaining amount
-            return Math.Min(SpaceRemaining, PlayerMoney);
+            return Math.Min(SpaceRemaining, UnitsAffordable);
         }
 
         public int SellItems(int number, int perUnitPrice)

@@ -60,7 +60,7 @@ namespace A_Dalrilin_Game
         private static Texture2D hudBtn_save;
         private static Texture2D hudBtn_magic;
         private static Texture2D hudBtn_Inventory;
-        private static Texture2D hudBtn_stats;
+        private static Texture2D hudBtn_trophy;
         private static Texture2D hudBtn_map;
         private static Texture2D hudBtn_weapons;
         private static Texture2D hudbtn_menu;
@@ -226,8 +226,7 @@ namespace A_Dalrilin_Game
         
         public static void LevelInit()
         {
-            int tmpVar = Robot_Handler.LoadLevelRobot("slam_01playership");
-            player = new Robot(tmpVar, 2030, null, EnemyLookATType.PLAYER_SHIP, WorldID, 2030);
+            player = new Robot(Robot_Handler.LoadLevelRobot("slam_01playership"), 2030, null, EnemyLookATType.PLAYER_SHIP, WorldID, 2030);
             status = SHIPSTATUS.IDLE;
             LookAt = player.getPosition();
             pickUps = new shipPickUp();
@@ -298,9 +297,9 @@ namespace A_Dalrilin_Game
 
         public static void LevelInit(uint LevelID, ref StreamReader reader)
         {
-            int tmpVar = Robot_Handler.LoadLevelRobot("slam_01playership");
-            int tmp = Int32.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
-            player = new Robot(tmpVar, tmp, null, EnemyLookATType.PLAYER_SHIP, WorldID, tmp);
+            int definitionIndex = Robot_Handler.LoadLevelRobot("slam_01playership");
+            int startTile = Int32.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
+            player = new Robot(definitionIndex, startTile, null, EnemyLookATType.PLAYER_SHIP, WorldID, startTile);
             status = SHIPSTATUS.IDLE;
             float currentHealth = float.Parse(reader.ReadLine(), CultureInfo.InvariantCulture);
             LookAt = player.getPosition();
@@ -485,7 +484,7 @@ namespace A_Dalrilin_Game
             hudBtn_save = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_save.xnb");
             hudBtn_magic = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_magic.xnb");
             hudBtn_Inventory = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_inventory.xnb");
-            hudBtn_stats = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_trophy.xnb");
+            hudBtn_trophy = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_trophy.xnb");
             hudBtn_map = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_map.xnb");
             hudBtn_weapons = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_weapon.xnb");            
             hudbtn_menu = Asset_Handler.getTextureFromFilePath(HUDPath + "\\buttons\\btn_menu.xnb");
@@ -500,7 +499,7 @@ namespace A_Dalrilin_Game
             hudRec_Inventory = CalculateBoundingRectangle(new Rectangle(1015, 657, hudBtn_Inventory.Width, hudBtn_Inventory.Height), ref global2DTransformationHUD);
             hudRec_map = CalculateBoundingRectangle(new Rectangle(1067, 657, hudBtn_map.Width, hudBtn_map.Height), ref global2DTransformationHUD);
             hudRec_save = CalculateBoundingRectangle(new Rectangle(1119, 657, hudBtn_save.Width, hudBtn_save.Height), ref global2DTransformationHUD);
-            hudRec_trophy = CalculateBoundingRectangle(new Rectangle(1171, 657, hudBtn_stats.Width, hudBtn_stats.Height), ref global2DTransformationHUD);
+            hudRec_trophy = CalculateBoundingRectangle(new Rectangle(1171, 657, hudBtn_trophy.Width, hudBtn_trophy.Height), ref global2DTransformationHUD);
             hudRec_menu = CalculateBoundingRectangle(new Rectangle(1223, 657, hudbtn_menu.Width, hudbtn_menu.Height), ref global2DTransformationHUD);
 
             hudRec_Cannon1 = CalculateBoundingRectangle(new Rectangle(1, 650, 50, 50), ref global2DTransformationHUD);
@@ -1544,11 +1543,11 @@ namespace A_Dalrilin_Game
                         string menuName = menu.getMenuName();
                         if (menu1Name == "small box")
                         {
-                            int tmp1;
-                            int tmp2;
-                            int.TryParse(menu.getTextBoxTextID("buy_price"), NumberStyles.Integer, CultureInfo.InvariantCulture, out tmp1);
-                            int.TryParse(menu.getTextBoxTextID("qty_buy"), NumberStyles.Integer, CultureInfo.InvariantCulture, out tmp2);
-                            int repPoints = tmp1 * tmp2;
+                            int buyPrice;
+                            int buyQty;
+                            int.TryParse(menu.getTextBoxTextID("buy_price"), NumberStyles.Integer, CultureInfo.InvariantCulture, out buyPrice);
+                            int.TryParse(menu.getTextBoxTextID("qty_buy"), NumberStyles.Integer, CultureInfo.InvariantCulture, out buyQty);
+                            int repPoints = buyPrice * buyQty;
                             menu.setTextBoxTextID("rep_points", repPoints.ToString());
                         }
                         if (menuName == "dockpoint menu")
@@ -2957,7 +2956,7 @@ namespace A_Dalrilin_Game
             hudBGPosition.X += 52; btnHudPoint = hudBGPosition;
             spriteBatch.Draw(HUDBG_ButtonsSlots, hudBGPosition, Color.White);
             btnHudPoint.X += 8; btnHudPoint.Y += 7;
-            spriteBatch.Draw(hudBtn_stats, btnHudPoint, Color.White);
+            spriteBatch.Draw(hudBtn_trophy, btnHudPoint, Color.White);
 
             hudBGPosition.X += 52; btnHudPoint = hudBGPosition;
             spriteBatch.Draw(HUDBG_ButtonsSlots, hudBGPosition, Color.White);

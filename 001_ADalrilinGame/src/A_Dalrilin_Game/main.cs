@@ -951,7 +951,7 @@ namespace A_Dalrilin_Game
             NPC_Handler.Update();
             PhantasmLib.EnemyManager.elapsedTime = elapsedTime;
             PhantasmLib.EnemyManager.UpdateGameVariables();// should be called every frame
-            float killCreditHealth = PhantasmLib.EnemyManager.update(true, PlayerShip.getPositionWithCheck(), PlayerShip.getBoundingBoxWithCheck(), PlayerShip.getTileWithCheck(), false);
+            float healthChange = PhantasmLib.EnemyManager.update(true, PlayerShip.getPositionWithCheck(), PlayerShip.getBoundingBoxWithCheck(), PlayerShip.getTileWithCheck(), false);
             bool firstTimeEncounter = true;
             if (tutorialIndex < 20 || Quests.currentQuest != -1)
             {
@@ -960,12 +960,12 @@ namespace A_Dalrilin_Game
             Merchant_Handler.Update(true, firstTimeEncounter, elapsedTime);
             if (Merchant_Handler.getQuestState() == QUEST_STATUS.UNDERTAKEN)
             {
-                Merchant_Handler.setHealth(killCreditHealth);
+                Merchant_Handler.setHealth(healthChange);
                 PlayerShip.setHealth(0);
             }
             else
             {
-                PlayerShip.setHealth(killCreditHealth);
+                PlayerShip.setHealth(healthChange);
             }
             if (PlayerShip.checkIfPlayerDied() == true)
             {
@@ -982,8 +982,8 @@ namespace A_Dalrilin_Game
                 Spawner.Update(elapsedTime);
             }
 
-            SHIPSTATUS isChanged = PlayerShip.Update(elapsedTime, ref gameState, true, View);
-            if (isChanged != SHIPSTATUS.DOCKED)
+            SHIPSTATUS shipStatus = PlayerShip.Update(elapsedTime, ref gameState, true, View);
+            if (shipStatus != SHIPSTATUS.DOCKED)
             {
                 if (currentKeyState.IsKeyDown(Keys.Escape) && oldKeyState.IsKeyUp(Keys.Escape))
                 {
@@ -1000,14 +1000,14 @@ namespace A_Dalrilin_Game
                     this.blurScreen();
                 }
             }
-            if (isChanged == SHIPSTATUS.DOCKED)
+            if (shipStatus == SHIPSTATUS.DOCKED)
             {
                 if (this.Components.Contains(bloom))
                 {
                     bloom.Settings = BloomSettings.PresetSettings[7];
                 }
             }
-            else if (isChanged == SHIPSTATUS.UNDOCKING)
+            else if (shipStatus == SHIPSTATUS.UNDOCKING)
             {
                 resetBloom();
                 menu = null;
@@ -1023,7 +1023,7 @@ namespace A_Dalrilin_Game
                 LoadTutorialTexture(13);
             }
             Ports.Update(elapsedTime);
-            Quests.questUpdate(isChanged, ref gameState, ref levelID, elapsedTime);
+            Quests.questUpdate(shipStatus, ref gameState, ref levelID, elapsedTime);
             int localLevelID;
             string localLevelName;
             if (gameState == PhantasmLib.GameStates.LEVEL_LOAD)

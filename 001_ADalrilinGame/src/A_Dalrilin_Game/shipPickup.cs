@@ -171,7 +171,7 @@ namespace A_Dalrilin_Game
                             break;
 
                         case TYPE.MAGIC:
-                            biomagic = Alchemy.getMagicFromInt(getItem());
+                            biomagic = Alchemy.getMagicFromInt(getMagicItem());
                             amt = GetRandomInt(3, 5);
                             Alchemy.BuyItem(biomagic, amt);
 
@@ -209,7 +209,7 @@ namespace A_Dalrilin_Game
             return GetRandomInt(11, 16);
         }
         //get Valid biomagic item
-        public int getItem()
+        public int getMagicItem()
         {
             int val = 4;
             if (PlayerShip.Zone2Unlocked)
