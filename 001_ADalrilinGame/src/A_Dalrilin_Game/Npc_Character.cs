@@ -167,8 +167,7 @@ namespace A_Dalrilin_Game
         }
         NPC getRandomType()
         {
-            int num = rand.Next(4);
-            switch (num)
+            switch (rand.Next(4))
             {
                 case 0:
                     return NPC.MERCHANT1;

@@ -1973,8 +1973,7 @@ namespace A_Dalrilin_Game
                                         sell_letters = sellPrice.ToString();
                                     }
 
-                                    int val = Inventory.getCount(item);
-                                    possession = val.ToString();
+                                    possession = Inventory.getCount(item).ToString();
                                 }
                                 menu.setTextBoxTextID("sell_price", sell_letters);
 
@@ -1997,8 +1996,7 @@ namespace A_Dalrilin_Game
                                 CANNON cannon = getCannonFromName(menu.getTextBoxTextID("name"));
                                 if (cannon != CANNON.NONE)
                                 {
-                                    ushort val = Armoury.getPrice(cannon);
-                                    string buy = val.ToString();
+                                    string buy = Armoury.getPrice(cannon).ToString();
                                     if (buy == "0")
                                     {
                                         menu.disableButton(1, 0);
@@ -2025,11 +2023,9 @@ namespace A_Dalrilin_Game
                                     }
                                     else
                                     {
-                                        ushort val1 = Armoury.getPrice(cannon);
-                                        sell = val1.ToString();
+                                        sell = Armoury.getPrice(cannon).ToString();
 
-                                        int val2 = Armoury.getCount(cannon);
-                                        poss = val2.ToString();
+                                        poss = Armoury.getCount(cannon).ToString();
                                     }
                                     menu.setTextBoxTextID("possession", poss);
                                     menu.setTextBoxTextID("sell_price", sell);
@@ -2040,8 +2036,7 @@ namespace A_Dalrilin_Game
                                 else
                                 {
                                     MAGIC magic = getMagicFromName(menu.getTextBoxTextID("name"));                                    
-                                    ushort val = Alchemy.getPrice(magic);
-                                    string buy = val.ToString();
+                                    string buy = Alchemy.getPrice(magic).ToString();
                                     if (buy == "0")
                                     {
                                         menu.disableButton(1, 1);
@@ -2566,9 +2561,7 @@ namespace A_Dalrilin_Game
         public static void drawDecals()
         {            
             DEVICE.BlendState = decalBlendState;
-            var modifiedDepthStencilState = new DepthStencilState();
-            modifiedDepthStencilState = DepthStencilState.DepthRead;
-            DEVICE.DepthStencilState = modifiedDepthStencilState;
+            DEVICE.DepthStencilState = DepthStencilState.DepthRead;
             DEVICE.RasterizerState = decalRasterState;
 
             var mat = Matrix.CreateTranslation(DecalPositions);
@@ -2625,15 +2618,13 @@ namespace A_Dalrilin_Game
 
         private static Vector3 getMousePosition()
         {
-            Vector3 position = Vector3.Zero;
             Plane groundplane = new Plane(Vector3.Up, 0.01f);
             float?	val = mouseRay.Intersects(groundplane);
             if (val != null)
             {
                 distance = (float)val;
             }
-            position = mouseRay.Position + (mouseRay.Direction * distance);
-            return position;
+            return mouseRay.Position + (mouseRay.Direction * distance);
         }
 
         public static float getRotY()
@@ -2972,10 +2963,10 @@ namespace A_Dalrilin_Game
             Alchemy.DrawHUD(ref spriteBatch, ref spriteFont);
             spriteBatch.End();
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, global2DTransformationHUD1);
-            spriteBatch.Draw(MinimapButton, MinimapButtonPos, new Color(255, 255, 255, (int)(192)));
+            spriteBatch.Draw(MinimapButton, MinimapButtonPos, new Color(255, 255, 255, 192));
             if (MinimapPosition.Y > 0)
             {
-                spriteBatch.Draw(Minimap, MinimapPosition, new Color(255, 255, 255, (int)(192)));
+                spriteBatch.Draw(Minimap, MinimapPosition, new Color(255, 255, 255, 192));
 
                 Vector3 robotPos = getPosition();
                 hudBGPosition.Y = levelRec.Y - ((robotPos.X - levelMinPosition.X) / xValue) * levelRec.Width;

@@ -975,7 +975,7 @@ namespace A_Dalrilin_Game
             }
             PhantasmLib.Robot.staticUpdate(elapsedTime, View);
             shipPickUp.StaticUpdate(View);
-            PhantasmLib.level_model.update(View, (float)TotalElapsedSeconds);
+            PhantasmLib.level_model.update(View, TotalElapsedSeconds);
             PhantasmLib.SkyBox.Update(PlayerShip.getPosition());
             if (tutorialIndex > 19 && Quests.currentQuest != 13 && Quests.currentQuest != 18 && Quests.currentQuest != 26)
             {

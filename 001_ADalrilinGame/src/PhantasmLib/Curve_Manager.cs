@@ -12,8 +12,7 @@ namespace PhantasmLib
 
         public static void Initialize(string file)
         {
-            string path = file.Replace('\\', '/');
-            string[] v = File.ReadAllText(path).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            string[] v = File.ReadAllText(file.Replace('\\', '/')).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             int next = 0;
             int count = int.Parse(v[next++], CultureInfo.InvariantCulture);
             curves = new Curve[count, 3];
