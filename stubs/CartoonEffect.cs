@@ -122,12 +122,12 @@ namespace PhantasmLib
             WriteMatrix(w, "View");
             WriteMatrix(w, "Projection");
             WriteMatrix(w, "LightViewProj");
-            WriteParameter(w, 0, 1, "lightEnable", 1, 1, new float[] { 1 });
-            WriteParameter(w, 0, 3, "amb", 1, 1, new float[] { 0.4f });
-            WriteParameter(w, 0, 1, "enableTextureScroll", 1, 1, new float[] { 0 });
-            WriteParameter(w, 1, 3, "lightDir1", 1, 3, new float[] { 0, -1, 0 });
-            WriteParameter(w, 1, 3, "lightColor1", 1, 4, new float[] { 1, 1, 1, 1 });
-            WriteParameter(w, 3, 7, "Texture", 0, 0, new float[0]);
+            WriteParameter(w, EffectParameterClass.Scalar, EffectParameterType.Bool, "lightEnable", 1, 1, new float[] { 1 });
+            WriteParameter(w, EffectParameterClass.Scalar, EffectParameterType.Single, "amb", 1, 1, new float[] { 0.4f });
+            WriteParameter(w, EffectParameterClass.Scalar, EffectParameterType.Bool, "enableTextureScroll", 1, 1, new float[] { 0 });
+            WriteParameter(w, EffectParameterClass.Vector, EffectParameterType.Single, "lightDir1", 1, 3, new float[] { 0, -1, 0 });
+            WriteParameter(w, EffectParameterClass.Vector, EffectParameterType.Single, "lightColor1", 1, 4, new float[] { 1, 1, 1, 1 });
+            WriteParameter(w, EffectParameterClass.Object, EffectParameterType.Texture2D, "Texture", 0, 0, new float[0]);
 
             // techniques
             w.Write(2);
@@ -183,14 +183,14 @@ namespace PhantasmLib
                 w.Write((byte)1);
                 w.Write((byte)cbuffer);
             }
-            // attributes: position, normal, texture coordinate (usage bytes 0, 3, 2)
+            // attributes: position, normal, texture coordinate
             string[] names = { "vs_v0", "vs_v1", "vs_v2" };
-            byte[] usages = { 0, 3, 2 };
+            VertexElementUsage[] usages = { VertexElementUsage.Position, VertexElementUsage.Normal, VertexElementUsage.TextureCoordinate };
             w.Write((byte)attributes);
             for (int i = 0; i < attributes; i++)
             {
                 w.Write(names[i]);
-                w.Write(usages[i]);
+                w.Write((byte)usages[i]);
                 w.Write((byte)0);
                 w.Write((short)0);
             }
@@ -198,13 +198,13 @@ namespace PhantasmLib
 
         static void WriteMatrix(BinaryWriter w, string name)
         {
-            WriteParameter(w, 2, 3, name, 4, 4, new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
+            WriteParameter(w, EffectParameterClass.Matrix, EffectParameterType.Single, name, 4, 4, new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });
         }
 
-        static void WriteParameter(BinaryWriter w, byte parameterClass, byte type, string name, byte rows, byte columns, float[] data)
+        static void WriteParameter(BinaryWriter w, EffectParameterClass parameterClass, EffectParameterType type, string name, byte rows, byte columns, float[] data)
         {
-            w.Write(parameterClass);
-            w.Write(type);
+            w.Write((byte)parameterClass);
+            w.Write((byte)type);
             w.Write(name);
             w.Write("");
             w.Write(0);               // annotations

@@ -2884,7 +2884,7 @@ namespace A_Dalrilin_Game
             }
             
             spriteBatch.Draw(HUDBG_DividingBar, new Vector2(hudBGPosition.X + 7,
-                                720 - HUDBG_DividingBar.Height), Color.White);
+                                Graphics_Settings.DefaultscreenHeight - HUDBG_DividingBar.Height), Color.White);
 
             hudBGPosition.X += HUDBG_DividingBar.Width + 6;
             for (int i = 0; i < 4; i++)
@@ -2893,7 +2893,7 @@ namespace A_Dalrilin_Game
             }         
             
             spriteBatch.Draw(HUDBG_Scroll , new Vector2(hudBGPosition.X,
-                         720 - HUDBG_Scroll.Height), Color.White);
+                         Graphics_Settings.DefaultscreenHeight - HUDBG_Scroll.Height), Color.White);
 
             if (Ports.isPlayerClose != -1 && status != SHIPSTATUS.DOCKING && status != SHIPSTATUS.DOCKED)
             {

@@ -12,8 +12,8 @@ namespace PhantasmLib
     {
         public static int DefaultscreenWidth = 1280;
         public static int DefaultscreenHeight = 720;
-        public static int screenWidth = 1280;
-        public static int screenHeight = 720;
+        public static int screenWidth = DefaultscreenWidth;
+        public static int screenHeight = DefaultscreenHeight;
         public static bool FullScreen = false;
         public static bool Bloom = true;
         public static int BloomSetting = 0;
