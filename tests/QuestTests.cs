@@ -30,7 +30,7 @@ namespace Valmelor.Tests
         // the tile a ship docks on at dock 1..3 of the level: its look-at tile, as Ports gives it for the dock close by
         static int DockedTile(int dock)
         {
-            Ports.isPlayerClose = (short)dock;
+            Ports.closeDockIndex = (short)dock;
             return Ports.getCloseLookPoint();
         }
 

@@ -297,10 +297,10 @@ namespace A_Dalrilin_Game
         // Ports gives the look-at tile of a dock only for the dock the player is close to
         static int getDockTile(int dock)
         {
-            short close = Ports.isPlayerClose;
-            Ports.isPlayerClose = (short)dock;
+            short close = Ports.closeDockIndex;
+            Ports.closeDockIndex = (short)dock;
             int tile = Ports.getCloseLookPoint();
-            Ports.isPlayerClose = close;
+            Ports.closeDockIndex = close;
             return tile;
         }
 

@@ -555,7 +555,7 @@ namespace A_Dalrilin_Game
                 #endregion
 
                 #region docking control
-                if(Ports.isPlayerClose != -1 && currentKeyboardState.IsKeyDown(Keys.LeftShift) &&
+                if(Ports.closeDockIndex != -1 && currentKeyboardState.IsKeyDown(Keys.LeftShift) &&
                     oldKeyboardState.IsKeyUp(Keys.LeftShift))
                 {
                     setStatusDocking(Ports.getCloseLookPoint());
@@ -2542,7 +2542,7 @@ namespace A_Dalrilin_Game
                 spriteBatch.End();                
             }
 
-            if(Ports.isPlayerClose != -1 && Quests.checkSideQuestAvailability() == true)
+            if(Ports.closeDockIndex != -1 && Quests.checkSideQuestAvailability() == true)
             {               
                 basicEffect.World = Matrix.CreateScale(0.5f) * 
                                 Matrix.CreateBillboard(Ports.getCloseDockPosition(), 
@@ -2895,7 +2895,7 @@ namespace A_Dalrilin_Game
             spriteBatch.Draw(HUDBG_Scroll , new Vector2(hudBGPosition.X,
                          Graphics_Settings.DefaultscreenHeight - HUDBG_Scroll.Height), Color.White);
 
-            if (Ports.isPlayerClose != -1 && status != SHIPSTATUS.DOCKING && status != SHIPSTATUS.DOCKED)
+            if (Ports.closeDockIndex != -1 && status != SHIPSTATUS.DOCKING && status != SHIPSTATUS.DOCKED)
             {
                 spriteBatch.DrawString(spriteFont, "Press LEFT SHIFT to dock", new Vector2(510, 600), Color.Black);
             }

@@ -25,7 +25,7 @@ namespace A_Dalrilin_Game
         // Current port 
         static short CurrentPortID = -1;
 
-        public static short isPlayerClose = -1;
+        public static short closeDockIndex = -1;
 
         public static void Initialize(string fileName, short levelID)
         {
@@ -73,19 +73,19 @@ namespace A_Dalrilin_Game
         {
             if (Grid.Distance(PlayerShip.getTile(), DockPoints1) < 10f)
             {
-                isPlayerClose = 1;
+                closeDockIndex = 1;
             }
             else if (Grid.Distance(PlayerShip.getTile(), DockPoints2) < 10f)
             {
-                isPlayerClose = 2;
+                closeDockIndex = 2;
             }
             else if (DockLookAtPoints3 != 0 && Grid.Distance(PlayerShip.getTile(), DockPoints3) < 10f)
             {
-                isPlayerClose = 3;
+                closeDockIndex = 3;
             }
             else
             {
-                isPlayerClose = -1;
+                closeDockIndex = -1;
             }
             Zone1.Update(elapsedTime);
             Zone2.Update(elapsedTime);
@@ -94,15 +94,15 @@ namespace A_Dalrilin_Game
         }
         public static int getCloseLookPoint() 
         {
-            if (isPlayerClose == 1)
+            if (closeDockIndex == 1)
             {
                 return DockLookAtPoints1;
             }
-            else if (isPlayerClose == 2)
+            else if (closeDockIndex == 2)
             {
                 return DockLookAtPoints2;
             }
-            else if (isPlayerClose == 3)
+            else if (closeDockIndex == 3)
             {
                 return DockLookAtPoints3;
             }
@@ -112,15 +112,15 @@ namespace A_Dalrilin_Game
 
         public static int getCloseDockPoint()
         {
-            if (isPlayerClose == 1)
+            if (closeDockIndex == 1)
             {
                 return DockPoints1;
             }
-            else if (isPlayerClose == 2)
+            else if (closeDockIndex == 2)
             {
                 return DockPoints2;
             }
-            else if (isPlayerClose == 3)
+            else if (closeDockIndex == 3)
             {
                 return DockPoints3;
             }
@@ -130,17 +130,17 @@ namespace A_Dalrilin_Game
         public static Vector3 getCloseDockPosition()
         {
             Vector3 dockPosition = Vector3.Zero;
-            if (isPlayerClose == 1)
+            if (closeDockIndex == 1)
             {
                 dockPosition = Grid.getTilePosition(DockPoints1);
                 dockPosition.Y += 100;
             }
-            else if (isPlayerClose == 2)
+            else if (closeDockIndex == 2)
             {
                 dockPosition = Grid.getTilePosition(DockPoints2);
                 dockPosition.Y += 100;
             }
-            else if (isPlayerClose == 3)
+            else if (closeDockIndex == 3)
             {
                 dockPosition = Grid.getTilePosition(DockPoints3);
                 dockPosition.Y += 100;
